@@ -1,0 +1,130 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// ゲームの演出を作るスクリプト(ParticleSystem)用クラス。
+/// </summary>
+[Serializable]
+public class GameDirectionParticleSystem
+{
+    //////////////////////////////////////////////////
+    //  プロパティ定義.
+    //////////////////////////////////////////////////
+
+    /// <summary>
+    /// 開始遅延時間.
+    /// </summary>
+    public float delayTime;
+
+    /// <summary>
+    /// ループ処理したいかどうか判定.
+    /// </summary>
+    public bool loop;
+
+    /// <summary>
+    /// 演出対象の ParticleSystem.
+    /// </summary>
+    public ParticleSystem targetParticleSystem;
+
+    /// <summary>
+    /// 演出速度の倍率.
+    /// </summary>
+    public float durationRatio = 1.0f;
+
+    /// <summary>
+    /// オフセット量.
+    /// </summary>
+    public Vector3 offset = Vector3.zero;
+
+    //////////////////////////////////////////////////
+    //  フィールド定義.
+    //////////////////////////////////////////////////
+
+    /// <summary>
+    /// 再生済みかどうかのフラグ.
+    /// </summary>
+    private bool wasPlayed_;
+
+    /// <summary>
+    /// 再生を開始した時点での位置情報を保持しておくためのバッファ.
+    /// </summary>
+    private Vector3 originPosition = Vector3.zero;
+
+    //////////////////////////////////////////////////
+    //  メソッド定義.
+    //////////////////////////////////////////////////
+
+    /// <summary>
+    /// ParticleSystem 再生.
+    /// </summary>
+    public void Play()
+    {
+        if (null == targetParticleSystem) { return; }
+        // Without loop, the effect plays once until Stop resets the flag, even though the handler
+        // retries it every tick.
+        if (!loop && wasPlayed_) { return; }
+
+        targetParticleSystem.gameObject.SetActive(true);
+        // Example: a duration of 2 with durationRatio 1.5 gives a playback speed of 3; the speed
+        // scales with the system's own duration.
+        float durtion = targetParticleSystem.duration * durationRatio;
+        targetParticleSystem.playbackSpeed = durtion;
+
+        // GetComponentsInChildren includes the root system, so the same speed is applied to the
+        // root and to every child emitter.
+        ParticleSystem[] arrayChildSystem = targetParticleSystem.GetComponentsInChildren<ParticleSystem>();
+        foreach (ParticleSystem system in arrayChildSystem)
+        {
+            system.playbackSpeed = durtion;
+        }
+
+        // The position before the offset is kept so that Stop can put it back; playing again
+        // without Stop adds the offset a second time.
+        originPosition = targetParticleSystem.transform.localPosition;
+        targetParticleSystem.transform.localPosition += offset;
+        targetParticleSystem.Play();
+
+        wasPlayed_ = true;
+    }
+
+    /// <summary>
+    /// ParticleSystem 一時停止.
+    /// </summary>
+    public void Pause()
+    {
+        if (null == targetParticleSystem) { return; }
+
+        if (targetParticleSystem.isPlaying)
+        {
+            targetParticleSystem.Pause();
+        }
+    }
+
+    /// <summary>
+    /// ParticleSystem 再生停止.
+    /// </summary>
+    public void Stop()
+    {
+        if (null == targetParticleSystem) { return; }
+
+        targetParticleSystem.Stop();
+        // Clear removes the particles still alive, so the effect disappears at once instead of
+        // fading out.
+        targetParticleSystem.Clear();
+        wasPlayed_ = false;
+        targetParticleSystem.transform.localPosition = originPosition;
+        targetParticleSystem.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// ParticleSystem の再生中かどうかの判定.
+    /// </summary>
+    /// <returns></returns>
+    ///<retval>再生中の場合は true、それ以外の場合は false.</retval>
+    public bool IsPlaying()
+    {
+        if (null == targetParticleSystem) { return false; }
+
+        return targetParticleSystem.isPlaying;
+    }
+}

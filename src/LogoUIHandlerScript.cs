@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Only marks the Logo UI set. No behaviour of its own.
+/// </summary>
+public class LogoUIHandlerScript : NUIObjectSetHandlerScript {}

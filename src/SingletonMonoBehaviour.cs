@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// MonoBehaviour クラス用シングルトンクラス.
+/// </summary>
+/// <see cref="Singleton"/>
+public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
+{
+    //////////////////////////////////////////////////
+    //	フィールド定義.
+    //////////////////////////////////////////////////
+
+    private static T instance_;
+
+    //////////////////////////////////////////////////
+    //	コンストラクタ定義.
+    //////////////////////////////////////////////////
+
+    protected SingletonMonoBehaviour()
+    {
+    }
+    /// <summary>
+    /// Set by any instance's OnDestroy and never reset, so after that, instance returns null for
+    /// the rest of the run.
+    /// </summary>
+    private static bool applicationIsQuitting_ = false;
+
+    //////////////////////////////////////////////////
+    //	Static プロパティ定義.
+    //////////////////////////////////////////////////
+
+    public static T instance
+    {
+        get
+        {
+            if (applicationIsQuitting_) 
+            { return null; }
+
+            if (null == instance_)
+            {
+                instance_ = FindObjectOfType(typeof(T)) as T;
+
+                // When duplicates exist, the error is logged and the first instance found is still
+                // returned.
+                if (1 < FindObjectsOfType(typeof(T)).Length)
+                {
+                    Log.OutputError("[Singleton] Something went really wrong  - there should never be more than 1 singleton! Reopening the scene might fix it.");
+                    return instance_;
+                }
+                else if (null == instance_)
+                {
+                    // When none exists in the scene, a new GameObject named after the type is
+                    // created to hold the component.
+                    GameObject tempGameObject = new GameObject();
+                    instance_ = tempGameObject.AddComponent<T>();
+                    instance_.name = typeof(T).ToString();
+                }
+            }
+
+            return instance_;
+        }
+    }
+
+    protected virtual void OnDestroy()
+    {
+        // Destroy order at shutdown is unknown, so this keeps later accesses from creating a new
+        // object while quitting.
+        applicationIsQuitting_ = true;
+    }
+}
