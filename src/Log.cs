@@ -32,11 +32,12 @@ public sealed class Log
     }
 
     /// <summary>
-    /// The body is empty, so nothing is written to the shared builder and each output prints the
-    /// builder's current contents.
+    /// Replaces the shared builder's contents with the value, so each output prints that value.
     /// </summary>
     private static void WriteLog_(object _value)
     {
+        stringBuilder_.Length = 0;
+        stringBuilder_.Append(_value);
     }
 
     //////////////////////////////////////////////////

@@ -1,5 +1,5 @@
 using UnityEngine;
-using AppReference;
+using static AppReference;
 
 /// <summary>
 /// Places the fever triggers at their configured positions and routes their touch events into the

@@ -1,5 +1,5 @@
 using UnityEngine;
-using AppReference;
+using static AppReference;
 
 /// <summary>
 /// A single touch trigger. It forwards touch events under its own ID name, and knows which trigger

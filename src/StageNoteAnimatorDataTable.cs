@@ -1,5 +1,5 @@
 using UnityEngine;
-using AppReference;
+using static AppReference;
 
 /// <summary>
 /// Maps a note type to the prefab that holds its animation.

@@ -1,0 +1,93 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// ゲームの演出を作るスクリプト(AudioSource)用クラス。
+/// </summary>
+[Serializable]
+public class GameDirectionAudioSource
+{
+    //////////////////////////////////////////////////
+    //  プロパティ定義.
+    //////////////////////////////////////////////////
+
+    /// <summary>
+    /// 開始遅延時間.
+    /// </summary>
+    public float delayTime;
+
+    /// <summary>
+    /// ループ処理したいかどうか判定.
+    /// </summary>
+    public bool loop;
+
+    /// <summary>
+    /// 演出対象の AudioSource.
+    /// </summary>
+    public AudioSource targetAudioSource;
+
+    //////////////////////////////////////////////////
+    //  フィールド定義.
+    //////////////////////////////////////////////////
+
+    /// <summary>
+    /// 再生済みかどうかのフラグ.
+    /// </summary>
+    private bool wasPlayed_;
+
+    //////////////////////////////////////////////////
+    //  メソッド定義.
+    //////////////////////////////////////////////////
+
+    /// <summary>
+    /// AudioSource 再生.
+    /// </summary>
+    public void Play()
+    {
+        if (null == targetAudioSource) { return; }
+        // Without loop, the sound plays once until Stop resets the flag, even though the handler
+        // retries it every tick.
+        if (!loop && wasPlayed_) { return; }
+
+        targetAudioSource.gameObject.SetActive(true);
+        targetAudioSource.Play();
+
+        wasPlayed_ = true;
+    }
+
+    /// <summary>
+    /// AudioSource 一時停止.
+    /// </summary>
+    public void Pause()
+    {
+        if (null == targetAudioSource) { return; }
+
+        if (targetAudioSource.isPlaying)
+        {
+            targetAudioSource.Pause();
+        }
+    }
+
+    /// <summary>
+    /// AudioSource 再生停止.
+    /// </summary>
+    public void Stop()
+    {
+        if (null == targetAudioSource) { return; }
+
+        targetAudioSource.Stop();
+        wasPlayed_ = false;
+    }
+
+    /// <summary>
+    /// AudioSource の再生中かどうかの判定.
+    /// </summary>
+    /// <returns></returns>
+    ///<retval>再生中の場合は true、それ以外の場合は false.</retval>
+    public bool IsPlaying()
+    {
+        if (null == targetAudioSource) { return false; }
+
+        return targetAudioSource.isPlaying;
+    }
+}
