@@ -19,6 +19,8 @@ public class StoreLoaderScript : MonoBehaviour {
         //GameObject를 파괴되지 않게 하여 Soomla에 이벤트 리스너를 연결할 수 있게 합니다.
         DontDestroyOnLoad(this);
         
+        //Soomla의 모든 이벤트를 받는 핸들러를 등록합니다.
+        new StoreEventHandler();
         //SoomlaStore가 초기화 된 후 발생하는 이벤트
         StoreEvents.OnSoomlaStoreInitialized += OnSoomlaStoreInitialized_;
         //재화의 개수가 변화한 후 발생하는 이벤트

@@ -28,6 +28,14 @@ public abstract class TestWorld : IDisposable
 	/// </summary>
 	public static void ResetStatics()
 	{
+		foreach( Type type in typeof( EncryptedPlayerPrefs ).Assembly.GetTypes() )
+		{
+			if( null == type.Namespace || !( type.Namespace.StartsWith( "Soomla" ) || type.Namespace.StartsWith( "UnityEngine.Advertisements" ) ) ) continue;
+			foreach( FieldInfo field in type.GetFields( BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
+			{
+				if( !field.IsInitOnly && !field.IsLiteral ) field.SetValue( null, null );
+			}
+		}
 		foreach( Type type in typeof( AppReference ).Assembly.GetTypes() )
 		{
 			for( Type t = type; null != t; t = t.BaseType )
