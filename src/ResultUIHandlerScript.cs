@@ -234,6 +234,22 @@ public class ResultUIHandlerScript : NUIObjectSetHandlerScript
         }
     }
 
+    public void OnEventOpenShopMenu()
+    {
+        if( this.callbackOpenShopMenuButton != null )
+        {
+            this.callbackOpenShopMenuButton();
+        }
+    }
+
+    public void OnEventCloseShopMenu()
+    {
+        if( this.callbackCloseShopMenuButton != null )
+        {
+            this.callbackCloseShopMenuButton();
+        }
+    }
+
     /*****************/
 
     public void DisplayCommonPopupYesNo( String _contents, AppReference.Delegate_void_void _callbackYes, AppReference.Delegate_void_void _callbackNo, String _subject = commonPopupDefaultSubject_ )

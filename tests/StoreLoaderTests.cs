@@ -15,7 +15,7 @@ public class StoreLoaderTests : TestWorld
 
 	private void Launch_()
 	{
-		ResetStatics();
+		GameHost.ResetStatics();
 		Engine.Reset();
 		new GameObject( "StoreLoader" ).AddComponent<StoreLoaderScript>();
 		Engine.Step();

@@ -1,14 +1,13 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior( DisableTestParallelization = true )]
 
 /// <summary>
-/// A fresh engine and fresh game singletons for each test, with its own save file and resource
-/// folder in a temporary directory.
+/// A fresh engine and fresh game singletons for each test, with its own save file in a temporary
+/// directory.
 /// </summary>
 public abstract class TestWorld : IDisposable
 {
@@ -18,44 +17,50 @@ public abstract class TestWorld : IDisposable
 	{
 		Directory.CreateDirectory( folder_ );
 		PlayerPrefs.path = Path.Combine( folder_, "save.txt" );
-		Resources.rootPath = Path.Combine( folder_, "Resources" );
-		ResetStatics();
+		Resources.rootPath = Path.Combine( AppContext.BaseDirectory, "Resources" );
+		GameHost.ResetStatics();
 		Engine.Reset();
 	}
 
 	/// <summary>
-	/// What a new launch of the program starts with: no singleton of the game's classes alive.
+	/// Writes a resource file of the test's own; resources then load from the test's folder.
 	/// </summary>
-	public static void ResetStatics()
-	{
-		foreach( Type type in typeof( EncryptedPlayerPrefs ).Assembly.GetTypes() )
-		{
-			if( null == type.Namespace || !( type.Namespace.StartsWith( "Soomla" ) || type.Namespace.StartsWith( "UnityEngine.Advertisements" ) ) ) continue;
-			foreach( FieldInfo field in type.GetFields( BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
-			{
-				if( !field.IsInitOnly && !field.IsLiteral ) field.SetValue( null, null );
-			}
-		}
-		foreach( Type type in typeof( AppReference ).Assembly.GetTypes() )
-		{
-			for( Type t = type; null != t; t = t.BaseType )
-			{
-				if( t.IsGenericType && !t.ContainsGenericParameters && t.Assembly == typeof( AppReference ).Assembly )
-				{
-					foreach( FieldInfo field in t.GetFields( BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
-					{
-						if( !field.IsInitOnly && !field.IsLiteral ) field.SetValue( null, null );
-					}
-				}
-			}
-		}
-	}
-
 	protected void WriteResource( string _path, string _text )
 	{
+		Resources.rootPath = Path.Combine( folder_, "Resources" );
 		string file = Path.Combine( Resources.rootPath, _path );
 		Directory.CreateDirectory( Path.GetDirectoryName( file ) );
 		File.WriteAllText( file, _text );
+	}
+
+	protected string save_ { get { return Path.Combine( folder_, "save.txt" ); } }
+
+	/// <summary>
+	/// Starts the program on this test's save and runs until the Intro screen shows.
+	/// </summary>
+	protected void BootToIntro()
+	{
+		GameHost.Launch( save_ );
+		GameHost.Wait( 4.0f );
+		Assert.Equal( "Intro", Application.loadedLevelName );
+	}
+
+	protected static void Send( string _path, string _method, string _argument = null )
+	{
+		Assert.Null( GameHost.Send( _path, _method, _argument ) );
+	}
+
+	protected static bool Shows( string _path )
+	{
+		return null != GameHost.Find( _path );
+	}
+
+	protected static string Text( string _path )
+	{
+		GameObject go = GameHost.Find( _path );
+		Assert.NotNull( go );
+		UILabel label = go.GetComponent<UILabel>();
+		return null != label ? label.text : go.GetComponent<NUINumberScript>().number;
 	}
 
 	public void Dispose()

@@ -1,14 +1,20 @@
 // Stand-in for NGUI's EventDelegate: a method on a target script, called by name with parameter
-// values that may be read from a field of another object at the time of the call.
+// values that may be read from a field of another object at the time of the call. It is
+// serialized like NGUI's, so a cloned widget calls the clone of its target.
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
+	private const BindingFlags flags_ = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+	[Serializable]
 	public class Parameter
 	{
-		public Object obj;
+		public UnityEngine.Object obj;
 		public string field;
 
 		public Parameter() {}
@@ -21,18 +27,19 @@ public class EventDelegate
 			get
 			{
 				if( null == obj || string.IsNullOrEmpty( this.field ) ) return obj;
-				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-				FieldInfo fieldInfo = obj.GetType().GetField( this.field, flags );
+				FieldInfo fieldInfo = obj.GetType().GetField( this.field, flags_ );
 				if( null != fieldInfo ) return fieldInfo.GetValue( obj );
-				PropertyInfo property = obj.GetType().GetProperty( this.field, flags );
+				PropertyInfo property = obj.GetType().GetProperty( this.field, flags_ );
 				return null == property ? null : property.GetValue( obj );
 			}
 		}
 	}
 
-	private MonoBehaviour target_;
-	private MethodInfo method_;
-	public Parameter[] parameters;
+	[SerializeField] private MonoBehaviour target_;
+	[SerializeField] private string methodName_;
+	public Parameter[] parameters = new Parameter[0];
+
+	public EventDelegate() {}
 
 	/// <summary>
 	/// parameters gets one entry per parameter of the named method.
@@ -40,19 +47,30 @@ public class EventDelegate
 	public EventDelegate( MonoBehaviour _target, string _methodName )
 	{
 		target_ = _target;
-		method_ = _target.GetType().GetMethod( _methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic );
-		parameters = new Parameter[ null == method_ ? 0 : method_.GetParameters().Length ];
+		methodName_ = _methodName;
+		MethodInfo method = Method_();
+		parameters = new Parameter[ null == method ? 0 : method.GetParameters().Length ];
+	}
+
+	public MonoBehaviour target { get { return target_; } }
+
+	public string methodName { get { return methodName_; } }
+
+	private MethodInfo Method_()
+	{
+		return null == target_ ? null : target_.GetType().GetMethod( methodName_, flags_ );
 	}
 
 	public bool Execute()
 	{
-		if( null == target_ || null == method_ ) return false;
+		MethodInfo method = Method_();
+		if( null == method ) return false;
 		object[] arguments = new object[ parameters.Length ];
 		for( int i = 0; i < parameters.Length; ++i )
 		{
 			arguments[i] = null == parameters[i] ? null : parameters[i].value;
 		}
-		method_.Invoke( target_, arguments );
+		method.Invoke( target_, arguments );
 		return true;
 	}
 
