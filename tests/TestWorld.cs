@@ -45,6 +45,28 @@ public abstract class TestWorld : IDisposable
 		Assert.Equal( "Intro", Application.loadedLevelName );
 	}
 
+	/// <summary>
+	/// Boots past the consent popup and starts the game: the DJ list shows.
+	/// </summary>
+	protected void BootToDJList()
+	{
+		BootToIntro();
+		PlayerPrefs.SetString( "17S3GR1S", "Accepted" );
+		Send( "UI/Intro/Start", "OnClick" );
+		GameHost.Wait( 0.5f );
+		Assert.Equal( "DJList", Application.loadedLevelName );
+	}
+
+	/// <summary>
+	/// Leaves a scene through a button and waits for the next level.
+	/// </summary>
+	protected static void Go( string _path, string _method, string _level )
+	{
+		Send( _path, _method );
+		GameHost.Wait( 0.2f );
+		Assert.Equal( _level, Application.loadedLevelName );
+	}
+
 	protected static void Send( string _path, string _method, string _argument = null )
 	{
 		Assert.Null( GameHost.Send( _path, _method, _argument ) );
