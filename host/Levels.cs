@@ -91,11 +91,16 @@ internal static class Levels
 		return particle;
 	}
 
-	private static GameDirectionParticleSystem Direction_( string _name, Transform _parent, float _delayTime, float _duration )
+	/// <summary>
+	/// A game direction's particle part that starts after its delay and plays for that many
+	/// seconds (the direction sets the playback speed to duration times durationRatio).
+	/// </summary>
+	private static GameDirectionParticleSystem Direction_( string _name, Transform _parent, float _delayTime, float _seconds )
 	{
 		GameDirectionParticleSystem direction = new GameDirectionParticleSystem();
 		direction.delayTime = _delayTime;
-		direction.targetParticleSystem = Particle_( _name, _parent, _duration, false );
+		direction.durationRatio = 1.0f / _seconds;
+		direction.targetParticleSystem = Particle_( _name, _parent, 1.0f, false );
 		direction.targetParticleSystem.gameObject.SetActive( false );
 		return direction;
 	}
@@ -615,15 +620,18 @@ internal static class Levels
 		fever.feverTouchEffect.gameObject.SetActive( false );
 		fever.feverMoonIdleEffect.gameObject.SetActive( false );
 		fever.entireFeverEffect.gameObject.SetActive( false );
-		fever.feverStartMessageAppearanceEffect = Direction_( "FeverMessageIn", parent, 0.0f, 0.5f );
-		fever.feverStartMessageIdleEffect = Direction_( "FeverMessage", parent, 0.5f, 2.5f );
-		fever.feverStartMessageOutEffect = Direction_( "FeverMessageOut", parent, 3.0f, 0.5f );
-		fever.feverFireStartMessageAppearanceEffect = Direction_( "FeverFireIn", parent, 0.2f, 0.5f );
-		fever.feverFireStartMessageIdleEffect = Direction_( "FeverFire", parent, 0.7f, 2.5f );
-		fever.feverFireStartMessageOutEffect = Direction_( "FeverFireOut", parent, 3.2f, 0.5f );
-		fever.feverMoonAppearanceEffect = Direction_( "FeverMoonIn", parent, 1.0f, 1.0f );
-		fever.entireFeverAppearanceEffect = Direction_( "EntireFeverIn", parent, 0.1f, 3.5f );
-		fever.feverMoonEffectOut = Direction_( "FeverMoonOut", parent, 0.0f, 1.0f );
-		fever.entireOutFeverEffect = Direction_( "EntireFeverOut", parent, 0.2f, 1.5f );
+		// Each part of the appearance plays on until the 4 s sequence is over, as a real effect
+		// with particles still alive would: the sequence starts a part again, with its sound,
+		// whenever it is no longer playing.
+		fever.feverStartMessageAppearanceEffect = Direction_( "FeverMessageIn", parent, 0.0f, 4.5f );
+		fever.feverStartMessageIdleEffect = Direction_( "FeverMessage", parent, 0.5f, 4.0f );
+		fever.feverStartMessageOutEffect = Direction_( "FeverMessageOut", parent, 3.0f, 1.5f );
+		fever.feverFireStartMessageAppearanceEffect = Direction_( "FeverFireIn", parent, 0.2f, 4.3f );
+		fever.feverFireStartMessageIdleEffect = Direction_( "FeverFire", parent, 0.7f, 3.8f );
+		fever.feverFireStartMessageOutEffect = Direction_( "FeverFireOut", parent, 3.2f, 1.3f );
+		fever.feverMoonAppearanceEffect = Direction_( "FeverMoonIn", parent, 1.0f, 3.5f );
+		fever.entireFeverAppearanceEffect = Direction_( "EntireFeverIn", parent, 0.1f, 4.4f );
+		fever.feverMoonEffectOut = Direction_( "FeverMoonOut", parent, 0.0f, 2.5f );
+		fever.entireOutFeverEffect = Direction_( "EntireFeverOut", parent, 0.2f, 2.3f );
 	}
 }

@@ -58,6 +58,19 @@ public abstract class TestWorld : IDisposable
 	}
 
 	/// <summary>
+	/// Plays a chart of five notes without touching them and waits for the result screen.
+	/// </summary>
+	protected void PlayToResult()
+	{
+		BootToDJList();
+		Go( "UI/DJList/Panel/List/DJListItem(Clone)[0]", "OnClick", "MusicList" );
+		Send( "UI/MusicList/Panel/List/MusicListItem(Clone)[1]", "OnClick" );
+		Go( "UI/MusicList/SelectDifficulty/Easy", "OnClick", "Stage" );
+		GameHost.Wait( 20.0f );
+		Assert.Equal( "Result", Application.loadedLevelName );
+	}
+
+	/// <summary>
 	/// Leaves a scene through a button and waits for the next level.
 	/// </summary>
 	protected static void Go( string _path, string _method, string _level )
