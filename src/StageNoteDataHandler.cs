@@ -707,14 +707,16 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 				break;
 				
 			case AppReference.eNoteTouchState.touchEnded:
-				// Any release before headGoodTimeline plus sustainedTime is a miss.
-				if(refData.headGoodTimeline + refData.sustainedTime > _currentMusicTime) {
+				// sustainedTime is the end of the hold's judgement, so the hold lasts sustainedTime
+				// minus fixedTime; any release before headGoodTimeline plus that length is a miss.
+				float holdTerm = refData.sustainedTime - refData.fixedTime;
+				if(refData.headGoodTimeline + holdTerm > _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.miss;
-				}else if(refData.headGoodTimeline + refData.sustainedTime <= _currentMusicTime && refData.headGreatTimeline > _currentMusicTime) {
+				}else if(refData.headGoodTimeline + holdTerm <= _currentMusicTime && refData.headGreatTimeline > _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.good;
-				}else if(refData.headGreatTimeline + refData.sustainedTime <= _currentMusicTime && refData.headExcellentTimeline > _currentMusicTime) {
+				}else if(refData.headGreatTimeline + holdTerm <= _currentMusicTime && refData.headExcellentTimeline > _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.great;
-				}else if(refData.headExcellentTimeline + refData.sustainedTime <= _currentMusicTime && refData.tailGoodTimeline >= _currentMusicTime) {
+				}else if(refData.headExcellentTimeline + holdTerm <= _currentMusicTime && refData.tailGoodTimeline >= _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.excellent;
 				}else {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.miss;

@@ -95,6 +95,19 @@ public class StageNoteDataHandlerTests : TestWorld
 		Assert.Equal( new[] { AppReference.eNoteDeterminedValue.excellent }, determined_ );
 	}
 
+	[Theory]
+	[InlineData( 7.30f, AppReference.eNoteDeterminedValue.excellent )]
+	[InlineData( 7.60f, AppReference.eNoteDeterminedValue.excellent )]
+	[InlineData( 6.80f, AppReference.eNoteDeterminedValue.miss )]
+	public void AHoldIsJudgedAgainWhenReleasedAtItsEndOrTooEarly( float _release, AppReference.eNoteDeterminedValue _expected )
+	{
+		Touch_( 2, AppReference.eNoteTouchState.touchBegan, 6.3f );
+		Touch_( 2, AppReference.eNoteTouchState.touchEnded, _release );
+		Assert.Equal( _expected, handler_.GetNoteData( 2 ).noteDetermind );
+		Assert.True( handler_.IsDetermined( 2 ) );
+		Assert.Equal( new[] { _expected }, determined_ );
+	}
+
 	[Fact]
 	public void AHoldStartsOnPressAndAHitCountsEveryPress()
 	{

@@ -58,14 +58,42 @@ public abstract class TestWorld : IDisposable
 	}
 
 	/// <summary>
+	/// From the DJ list, starts a song of dj_nadia at a difficulty and pattern (a button name of
+	/// the difficulty popup: PatternRandom, PatternA, PatternB, PatternC).
+	/// </summary>
+	protected void StartStage( int _song, string _difficulty, string _pattern )
+	{
+		Go( "UI/DJList/Panel/List/DJListItem(Clone)[0]", "OnClick", "MusicList" );
+		Send( "UI/MusicList/Panel/List/MusicListItem(Clone)[" + _song + "]", "OnClick" );
+		Send( "UI/MusicList/SelectDifficulty/" + _pattern, "OnClick" );
+		Go( "UI/MusicList/SelectDifficulty/" + _difficulty, "OnClick", "Stage" );
+	}
+
+	/// <summary>
+	/// Runs until the song has played that long.
+	/// </summary>
+	protected static void WaitForMusic( float _time )
+	{
+		for( int frame = 0; frame < 2000 && StageSceneDataHandler.instance.currentAudioProgressTime < _time; ++frame ) Engine.Step();
+		Assert.True( StageSceneDataHandler.instance.currentAudioProgressTime >= _time );
+	}
+
+	/// <summary>
+	/// A tap: the finger goes down at a screen point and comes up again.
+	/// </summary>
+	protected static void Tap( float _x, float _y )
+	{
+		GameHost.Touch( _x, _y );
+		GameHost.Release();
+	}
+
+	/// <summary>
 	/// Plays a chart of five notes without touching them and waits for the result screen.
 	/// </summary>
 	protected void PlayToResult()
 	{
 		BootToDJList();
-		Go( "UI/DJList/Panel/List/DJListItem(Clone)[0]", "OnClick", "MusicList" );
-		Send( "UI/MusicList/Panel/List/MusicListItem(Clone)[1]", "OnClick" );
-		Go( "UI/MusicList/SelectDifficulty/Easy", "OnClick", "Stage" );
+		StartStage( 1, "Easy", "PatternRandom" );
 		GameHost.Wait( 20.0f );
 		Assert.Equal( "Result", Application.loadedLevelName );
 	}
