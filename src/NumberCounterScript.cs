@@ -118,9 +118,9 @@ public class NumberCounterScript : MonoBehaviour
     }
 
     /// <summary>
-    /// 最初の更新前に呼び出し.
+    /// 有効化のたびに呼び出し: a counter shown again counts its new value again.
     /// </summary>
-    private void Start()
+    private void OnEnable()
     {
         if (playOnAwake)
         {

@@ -1637,8 +1637,14 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 			return;
 		}
 
-		// A lap is tracked from the first trigger touched in the current direction. Changing
-		// direction restarts it from the current trigger.
+		// The links of this trigger are the next step's reference, as after any other touch, so
+		// every step round the ring is one trigger on.
+		stageSceneDataHandler_.previousEventPreviousLinkedTriggerID = currentTriggerPreviousLinkedTriggerID;
+		stageSceneDataHandler_.previousEventNextLinkedTriggerID = currentTriggerNextLinkedTriggerID;
+
+		// A lap is tracked from the first trigger touched in the current direction, and is
+		// complete when the finger is back on it. Changing direction restarts it from the current
+		// trigger.
 		if ( AppReference.eTriggerTouchSpinState.Stopped.Equals( stageSceneDataHandler_.firstEventTriggerID ) )
 		{
 			stageSceneDataHandler_.firstEventTriggerID = currentTriggerID;
@@ -1656,7 +1662,7 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 		else if ( stageSceneDataHandler_.firstEventTriggerID != AppReference.eTriggerPosition.empty )
 		{
 			if ( stageSceneDataHandler_.currentTriggerSpinState == AppReference.eTriggerTouchSpinState.Left &&
-			     stageSceneDataHandler_.firstEventPreviousTriggerID == currentTriggerID )
+			     stageSceneDataHandler_.firstEventTriggerID == currentTriggerID )
 			{
 				stageSceneDataHandler_.score += 5000;
 				feverEffectHandler_.PlayFeverEntireEffect();
@@ -1672,7 +1678,7 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 			}
 
 			if ( stageSceneDataHandler_.currentTriggerSpinState == AppReference.eTriggerTouchSpinState.Right &&
-			     stageSceneDataHandler_.firstEventNextTriggerID == currentTriggerID )
+			     stageSceneDataHandler_.firstEventTriggerID == currentTriggerID )
 			{
 				stageSceneDataHandler_.score += 5000;
 				feverEffectHandler_.PlayFeverEntireEffect();
