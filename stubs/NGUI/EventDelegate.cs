@@ -52,8 +52,6 @@ public class EventDelegate
 		parameters = new Parameter[ null == method ? 0 : method.GetParameters().Length ];
 	}
 
-	public MonoBehaviour target { get { return target_; } }
-
 	public string methodName { get { return methodName_; } }
 
 	private MethodInfo Method_()

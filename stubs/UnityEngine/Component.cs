@@ -33,11 +33,6 @@ namespace UnityEngine
 			return gameObject_.GetComponentsInChildren<T>();
 		}
 
-		public void SendMessage( string _methodName, object _value, SendMessageOptions _options )
-		{
-			gameObject_.SendMessage( _methodName, _value, _options );
-		}
-
 		/// <summary>
 		/// The engine's per-frame work for a built-in component (sound, animation, particles).
 		/// </summary>
@@ -64,8 +59,6 @@ namespace UnityEngine
 				Engine.EnabledChanged( this );
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabled_ && gameObject_.activeInHierarchy; } }
 	}
 
 	public class Transform : Component

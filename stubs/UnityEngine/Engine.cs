@@ -88,7 +88,6 @@ namespace UnityEngine
 			frameCount_ = 0;
 			quitRequested = false;
 			exceptionCount = 0;
-			Debug.errorCount = 0;
 			Handheld.vibrationCount = 0;
 			loadedLevelName = string.Empty;
 			Input.Clear();

@@ -122,16 +122,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage( string _methodName )
-		{
-			SendMessage( _methodName, null, SendMessageOptions.RequireReceiver );
-		}
-
-		public void SendMessage( string _methodName, object _value )
-		{
-			SendMessage( _methodName, _value, SendMessageOptions.RequireReceiver );
-		}
-
 		/// <summary>
 		/// Calls the named method, public or not, on every script of this object. A method with one
 		/// parameter gets the value (a text value is converted to the parameter's type), one with

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's math types. A Quaternion here holds Euler angles in degrees,
 // which is all the game reads back from a rotation.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -13,9 +12,6 @@ namespace UnityEngine
 		public Vector2( float _x, float _y ) { x = _x; y = _y; }
 
 		public static implicit operator Vector3( Vector2 _v ) { return new Vector3( _v.x, _v.y, 0.0f ); }
-		public static implicit operator Vector2( Vector3 _v ) { return new Vector2( _v.x, _v.y ); }
-
-		public override string ToString() { return string.Format( CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y ); }
 	}
 
 	public struct Vector3
@@ -37,9 +33,7 @@ namespace UnityEngine
 		public static Vector3 operator +( Vector3 _a, Vector3 _b ) { return new Vector3( _a.x + _b.x, _a.y + _b.y, _a.z + _b.z ); }
 		public static Vector3 operator -( Vector3 _a, Vector3 _b ) { return new Vector3( _a.x - _b.x, _a.y - _b.y, _a.z - _b.z ); }
 		public static Vector3 operator *( Vector3 _a, float _d ) { return new Vector3( _a.x * _d, _a.y * _d, _a.z * _d ); }
-		public static Vector3 operator *( float _d, Vector3 _a ) { return _a * _d; }
 
-		public override string ToString() { return string.Format( CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z ); }
 	}
 
 	public struct Vector4

@@ -77,7 +77,5 @@ namespace UnityEngine
 		internal bool isDone_ = false;
 
 		public bool isDone { get { return isDone_; } }
-
-		public float progress { get { return isDone_ ? 1.0f : 0.0f; } }
 	}
 }

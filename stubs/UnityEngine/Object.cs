@@ -65,11 +65,6 @@ namespace UnityEngine
 			return instanceID_;
 		}
 
-		public override string ToString()
-		{
-			return name + " (" + GetType().Name + ")";
-		}
-
 		/// <summary>
 		/// The object goes at the end of the frame, as in Unity: OnDisable and OnDestroy run then.
 		/// </summary>

@@ -15,8 +15,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 	}
 
 	public class Camera : Behaviour
@@ -77,8 +75,6 @@ namespace UnityEngine
 				if( !Intersect_( _ray, min, max, out enter ) || enter >= nearest ) continue;
 				nearest = enter;
 				_hitInfo.collider = box;
-				_hitInfo.distance = enter;
-				_hitInfo.point = _ray.origin + _ray.direction * enter;
 			}
 			return null != (object)_hitInfo.collider;
 		}

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public bool loop { get { return loop_; } set { loop_ = value; } }
 		public bool playOnAwake { get { return playOnAwake_; } set { playOnAwake_ = value; } }
 		public bool isPlaying { get { return playing_; } }
-		public float time { get { return time_; } set { time_ = value; } }
+		public float time { get { return time_; } }
 
 		/// <summary>
 		/// Starts from the beginning, or goes on from where Pause left it.
@@ -85,19 +85,14 @@ namespace UnityEngine
 	public struct AnimationInfo
 	{
 		public AnimationClip clip;
-		public float weight;
 	}
 
 	public sealed class AnimationState
 	{
 		public float speed = 1.0f;
-		public float time = 0.0f;
+		internal float time_ = 0.0f;
 		internal AnimationClip clip_;
 		internal bool playing_ = false;
-
-		public string name { get { return clip_.name; } }
-		public AnimationClip clip { get { return clip_; } }
-		public float length { get { return clip_.length; } }
 	}
 
 	public class Animation : Behaviour
@@ -153,12 +148,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool IsPlaying( string _name )
-		{
-			AnimationState state = this[ _name ];
-			return null != state && state.playing_;
-		}
-
 		public bool Play()
 		{
 			return null != clip_ && Play( clip_.name );
@@ -173,7 +162,7 @@ namespace UnityEngine
 			if( null == target ) return false;
 			foreach( AnimationState state in states.Values )
 			{
-				if( state != target ) { state.playing_ = false; state.time = 0.0f; }
+				if( state != target ) { state.playing_ = false; state.time_ = 0.0f; }
 			}
 			target.playing_ = true;
 			return true;
@@ -181,7 +170,7 @@ namespace UnityEngine
 
 		public void Stop()
 		{
-			foreach( AnimationState state in states.Values ) { state.playing_ = false; state.time = 0.0f; }
+			foreach( AnimationState state in states.Values ) { state.playing_ = false; state.time_ = 0.0f; }
 		}
 
 		internal override void Tick( float _deltaTime, float _unscaledDeltaTime )
@@ -190,10 +179,10 @@ namespace UnityEngine
 			foreach( AnimationState state in new List<AnimationState>( states.Values ) )
 			{
 				if( !state.playing_ ) continue;
-				float from = state.time;
+				float from = state.time_;
 				float to = from + _deltaTime * state.speed;
 				bool ended = to >= state.clip_.length;
-				state.time = ended ? state.clip_.length : to;
+				state.time_ = ended ? state.clip_.length : to;
 				if( to == from ) continue;
 				foreach( AnimationEvent each in state.clip_.events_.ToArray() )
 				{
@@ -202,10 +191,10 @@ namespace UnityEngine
 						gameObject.SendMessage( each.functionName, null, SendMessageOptions.RequireReceiver );
 					}
 				}
-				if( ended && state.playing_ && state.time >= state.clip_.length )
+				if( ended && state.playing_ && state.time_ >= state.clip_.length )
 				{
 					state.playing_ = false;
-					state.time = 0.0f;
+					state.time_ = 0.0f;
 				}
 			}
 		}
@@ -249,7 +238,6 @@ namespace UnityEngine
 			if( null == current_ ) return new AnimationInfo[0];
 			AnimationInfo info = new AnimationInfo();
 			info.clip = current_;
-			info.weight = 1.0f;
 			return new AnimationInfo[] { info };
 		}
 
@@ -274,8 +262,6 @@ namespace UnityEngine
 		public float duration { get { return duration_; } set { duration_ = value; } }
 		public float playbackSpeed { get { return playbackSpeed_; } set { playbackSpeed_ = value; } }
 		public bool isPlaying { get { return eState.playing == state_; } }
-		public bool isPaused { get { return eState.paused == state_; } }
-		public float time { get { return time_; } }
 
 		/// <summary>
 		/// Particles stay alive while the system plays or is paused.

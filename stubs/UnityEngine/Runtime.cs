@@ -13,7 +13,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 	}
 
@@ -31,13 +30,10 @@ namespace UnityEngine
 			get { return Engine.timeScale_; }
 			set { Engine.timeScale_ = value; }
 		}
-
-		public static int frameCount { get { return Engine.frameCount_; } }
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 	}
 
@@ -125,17 +121,11 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static int errorCount { get; internal set; }
-
 		public static void Log( object _message ) { Console.WriteLine( "[log] " + _message ); }
 
 		public static void LogWarning( object _message ) { Console.WriteLine( "[warning] " + _message ); }
 
-		public static void LogError( object _message )
-		{
-			++errorCount;
-			Console.WriteLine( "[error] " + _message );
-		}
+		public static void LogError( object _message ) { Console.WriteLine( "[error] " + _message ); }
 	}
 
 	public static class Handheld
