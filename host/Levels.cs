@@ -190,15 +190,18 @@ internal static class Levels
 	{
 		NUIHandlerScript ui = Add<NUIHandlerScript>( "UI", null );
 		Transform prefabs = PrefabHolder_( ui.transform );
+		ShopUIListItemScript shopItem = Add<ShopUIListItemScript>( "ShopItem", prefabs );
+		shopItem.frameSprite = shopItem.gameObject.AddComponent<UISprite>();
+		shopItem.uiButtonScript = Add<UIButton>( "Button", shopItem.transform );
 		NUIObjectSetHandlerScript[] sets =
 		{
 			LogoSet_( ui.transform ),
 			LoadingSet_( ui.transform ),
 			IntroSet_( ui.transform ),
-			DJListSet_( ui.transform, prefabs ),
-			MusicListSet_( ui.transform, prefabs ),
+			DJListSet_( ui.transform, prefabs, shopItem ),
+			MusicListSet_( ui.transform, prefabs, shopItem ),
 			StageSet_( ui.transform ),
-			ResultSet_( ui.transform, prefabs ),
+			ResultSet_( ui.transform, shopItem ),
 		};
 		AppReference.eSceneType[] types =
 		{
@@ -277,21 +280,16 @@ internal static class Levels
 		return popup;
 	}
 
-	private static ShopUIListItemScript shopItemPrefab_;
-
-	private static ShopUIHandlerScript ShopMenu_( Transform _parent, Transform _prefabs, MonoBehaviour _handler, string _closeMethod )
+	/// <summary>
+	/// The shop of a scene's UI set; its rows are clones of the prefab passed in.
+	/// </summary>
+	private static ShopUIHandlerScript ShopMenu_( Transform _parent, ShopUIListItemScript _item, MonoBehaviour _handler, string _closeMethod )
 	{
-		if( null == shopItemPrefab_ || null == shopItemPrefab_.transform.parent || _prefabs != shopItemPrefab_.transform.parent )
-		{
-			shopItemPrefab_ = Add<ShopUIListItemScript>( "ShopItem", _prefabs );
-			shopItemPrefab_.frameSprite = shopItemPrefab_.gameObject.AddComponent<UISprite>();
-			shopItemPrefab_.uiButtonScript = Add<UIButton>( "Button", shopItemPrefab_.transform );
-		}
 		ShopUIHandlerScript shop = Add<ShopUIHandlerScript>( "Shop", _parent );
 		Transform panel = Add<UIPanel>( "Panel", shop.transform ).transform;
 		shop.listItemHandler = Add<ShopUIListItemHandlerScript>( "List", panel );
 		shop.listItemHandler.gameObject.AddComponent<UIGrid>().cellHeight = 100.0f;
-		shop.listItemHandler.listItem = shopItemPrefab_;
+		shop.listItemHandler.listItem = _item;
 		shop.popupScript = PurchasePopup_( "Popup", shop.transform );
 		Button_( "Close", shop.transform, _handler, _closeMethod );
 		shop.gameObject.SetActive( false );
@@ -319,7 +317,7 @@ internal static class Levels
 		return info;
 	}
 
-	private static NUIObjectSetHandlerScript DJListSet_( Transform _ui, Transform _prefabs )
+	private static NUIObjectSetHandlerScript DJListSet_( Transform _ui, Transform _prefabs, ShopUIListItemScript _shopItem )
 	{
 		DJListUIHandlerScript handler = Add<DJListUIHandlerScript>( "DJList", _ui );
 
@@ -345,7 +343,7 @@ internal static class Levels
 		Button_( "ShopButton", handler.transform, handler, "OnEventOpenShopMenuButton" );
 		Button_( "UserInfoButton", handler.transform, handler, "OnEventOpenUserInfo" );
 		Button_( "SettingButton", handler.transform, handler, "OnEventOpenSetting" );
-		handler.shopMenuScript = ShopMenu_( handler.transform, _prefabs, handler, "OnEventCloseShopMenuButton" );
+		handler.shopMenuScript = ShopMenu_( handler.transform, _shopItem, handler, "OnEventCloseShopMenuButton" );
 		handler.purchaseDJPopupScript = PurchasePopup_( "PurchaseDJ", handler.transform );
 		handler.userInfoObject = UserInfo_( handler.transform, handler, out handler.userInfoHighestScore, out handler.userInfoCoin, out handler.userInfoRecord, out handler.userInfoAnimation );
 
@@ -378,7 +376,7 @@ internal static class Levels
 		return handler;
 	}
 
-	private static NUIObjectSetHandlerScript MusicListSet_( Transform _ui, Transform _prefabs )
+	private static NUIObjectSetHandlerScript MusicListSet_( Transform _ui, Transform _prefabs, ShopUIListItemScript _shopItem )
 	{
 		MusicListUIHandlerScript handler = Add<MusicListUIHandlerScript>( "MusicList", _ui );
 
@@ -425,7 +423,7 @@ internal static class Levels
 		handler.selectedPatternR.SetActive( true );
 		difficulty.gameObject.SetActive( false );
 
-		handler.shopMenuScript = ShopMenu_( handler.transform, _prefabs, handler, "OnEventCloseShopMenu" );
+		handler.shopMenuScript = ShopMenu_( handler.transform, _shopItem, handler, "OnEventCloseShopMenu" );
 		handler.purchaseMusicPopupScript = PurchasePopup_( "PurchaseMusic", handler.transform );
 		handler.userInfoObject = UserInfo_( handler.transform, handler, out handler.userInfoHighestScore, out handler.userInfoCoin, out handler.userInfoRecord, out handler.userInfoAnimation );
 		handler.commonPopupScript = CommonPopup_( handler.transform );
@@ -477,7 +475,7 @@ internal static class Levels
 		return counter;
 	}
 
-	private static NUIObjectSetHandlerScript ResultSet_( Transform _ui, Transform _prefabs )
+	private static NUIObjectSetHandlerScript ResultSet_( Transform _ui, ShopUIListItemScript _shopItem )
 	{
 		ResultUIHandlerScript handler = Add<ResultUIHandlerScript>( "Result", _ui );
 		handler.totalScoreNumber = Counter_( "TotalScore", handler.transform );
@@ -494,7 +492,7 @@ internal static class Levels
 		Button_( "MusicList", handler.transform, handler, "OnEventGoToMusicList" );
 		Button_( "GetRecord", handler.transform, handler, "OnEventGetRecord" );
 		Button_( "ShopButton", handler.transform, handler, "OnEventOpenShopMenu" );
-		handler.shopMenuScript = ShopMenu_( handler.transform, _prefabs, handler, "OnEventCloseShopMenu" );
+		handler.shopMenuScript = ShopMenu_( handler.transform, _shopItem, handler, "OnEventCloseShopMenu" );
 		handler.commonPopupScript = CommonPopup_( handler.transform );
 		return handler;
 	}

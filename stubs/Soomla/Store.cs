@@ -150,14 +150,7 @@ namespace Soomla.Store
 
 		public static void GiveItem( string _itemId, int _amount )
 		{
-			VirtualItem item = StoreInfo.GetItemByItemId( _itemId );
-			VirtualCurrencyPack pack = item as VirtualCurrencyPack;
-			if( null != pack )
-			{
-				GiveItem( pack.CurrencyItemId, pack.CurrencyAmount * _amount );
-				return;
-			}
-			ChangeBalance_( item, _amount );
+			ChangeItem_( _itemId, _amount );
 		}
 
 		/// <summary>
@@ -165,14 +158,15 @@ namespace Soomla.Store
 		/// </summary>
 		public static void TakeItem( string _itemId, int _amount )
 		{
+			ChangeItem_( _itemId, -_amount );
+		}
+
+		private static void ChangeItem_( string _itemId, int _amount )
+		{
 			VirtualItem item = StoreInfo.GetItemByItemId( _itemId );
 			VirtualCurrencyPack pack = item as VirtualCurrencyPack;
-			if( null != pack )
-			{
-				TakeItem( pack.CurrencyItemId, pack.CurrencyAmount * _amount );
-				return;
-			}
-			ChangeBalance_( item, -_amount );
+			if( null != pack ) ChangeItem_( pack.CurrencyItemId, pack.CurrencyAmount * _amount );
+			else ChangeBalance_( item, _amount );
 		}
 
 		private static void ChangeBalance_( VirtualItem _item, int _amount )
