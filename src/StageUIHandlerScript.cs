@@ -29,6 +29,17 @@ public class StageUIHandlerScript : NUIObjectSetHandlerScript
 	public AppReference.Delegate_void_void onGoToMusicList;
 
 	/// <summary>
+	/// Each stage starts with no score or combo shown and the pause menu closed, however the last
+	/// one was left.
+	/// </summary>
+	void OnEnable()
+	{
+		SetScore( 0 );
+		SetCombo( 0 );
+		EnablePauseMenu( false );
+	}
+
+	/// <summary>
 	/// Plays the countdown; its animation calls back for each count's sound and at its end. The
 	/// stage shows nothing of the chosen pattern, so _patternValue is not used.
 	/// </summary>

@@ -96,30 +96,35 @@ public class ResultTests : TestWorld
 	{
 		BootToDJList();
 		StartStage( 1, "Normal", "PatternA" );
+		WaitForMusic( 2.28f );
+		Tap( 480, 320 );
 		while( "Result" != Application.loadedLevelName ) Engine.Step();
 		Assert.Equal( 470, StoreInventory.GetItemBalance( "coin" ) );
 		GameHost.Wait( 0.3f );
 		Assert.Contains( "eg_rank_E", GameHost.Screen() );
 		GameHost.Wait( 1.5f );
-		Assert.Equal( "0", Text( "UI/Result/TotalScore" ) );
-		Assert.Equal( "5", Text( "UI/Result/Miss" ) );
-		Assert.Equal( "0", Text( "UI/Result/Excellent" ) );
+		Assert.Equal( "30000", Text( "UI/Result/TotalScore" ) );
+		Assert.Equal( "1", Text( "UI/Result/Excellent" ) );
+		Assert.Equal( "4", Text( "UI/Result/Miss" ) );
 		Assert.Equal( "470", Text( "UI/Result/Coin" ) );
 		Assert.Equal( "0", Text( "UI/Result/EarnedCoin" ) );
 		Assert.Equal( "30", Text( "UI/Result/RetryPrice" ) );
 
 		Go( "UI/Result/Retry", "OnClick", "Stage" );
 		Assert.Equal( 440, StoreInventory.GetItemBalance( "coin" ) );
+		Assert.Equal( "0", Text( "UI/Stage/Score" ) );
 		WaitForMusic( 2.28f );
 		Tap( 480, 320 );
+		WaitForMusic( 3.28f );
+		Tap( 480, 520 );
 		while( "Result" != Application.loadedLevelName ) Engine.Step();
 		GameHost.Wait( 0.5f );
 		int halfway = int.Parse( Text( "UI/Result/TotalScore" ) );
-		Assert.InRange( halfway, 1, 29999 );
+		Assert.InRange( halfway, 1, 59999 );
 		GameHost.Wait( 1.0f );
-		Assert.Equal( "30000", Text( "UI/Result/TotalScore" ) );
-		Assert.Equal( "1", Text( "UI/Result/Excellent" ) );
-		Assert.Equal( "4", Text( "UI/Result/Miss" ) );
+		Assert.Equal( "60000", Text( "UI/Result/TotalScore" ) );
+		Assert.Equal( "2", Text( "UI/Result/Excellent" ) );
+		Assert.Equal( "3", Text( "UI/Result/Miss" ) );
 		Assert.Equal( "440", Text( "UI/Result/Coin" ) );
 	}
 

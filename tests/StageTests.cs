@@ -146,6 +146,7 @@ public class StageTests : TestWorld
 		StoreInventory.GiveItem( "no_advertisement", 1 );
 		Send( "UI/MusicList/Panel/List/MusicListItem(Clone)[1]", "OnClick" );
 		Go( "UI/MusicList/SelectDifficulty/Easy", "OnClick", "Stage" );
+		Assert.False( Shows( "UI/Stage/PauseMenu" ) );
 		WaitForMusic( 1.0f );
 		Send( "UI/Stage/Pause", "OnClick" );
 		Go( "UI/Stage/PauseMenu/MusicList", "OnClick", "MusicList" );
