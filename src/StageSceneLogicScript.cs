@@ -1147,6 +1147,8 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 	{
 		bFeverAppearancePlaying_ = false;
 		bFeverIdlePlaying_ = true;
+		// The spin starts with no lap in progress, whatever an earlier fever left.
+		OnFeverTriggerTouchStopped();
 
 		// Fever length scales with the gauge: feverValue 50, feverTimeValue 10 and feverMax 100
 		// give 50 * 10 / 100 = 5.

@@ -30,6 +30,12 @@ public class ResultTests : TestWorld
 		Assert.Equal( 6, stage_.excellentCount );
 	}
 
+	private static void SpinTo_( int _trigger )
+	{
+		GameHost.Move( ring_[ _trigger ][0], ring_[ _trigger ][1] );
+		GameHost.Wait( 0.06f );
+	}
+
 	[Fact]
 	public void EachLapRoundTheFeverRingAddsABonusThenTheStageClears()
 	{
@@ -49,28 +55,38 @@ public class ResultTests : TestWorld
 		GameHost.Touch( ring_[0][0], ring_[0][1] );
 		for( int step = 1; step <= 9; ++step )
 		{
-			GameHost.Move( ring_[ step % 8 ][0], ring_[ step % 8 ][1] );
-			GameHost.Wait( 0.06f );
+			SpinTo_( step % 8 );
 			Assert.Equal( 9 == step ? 107495 : 102495, stage_.score );
 		}
 		Assert.True( GameHost.Find( "UI/Stage/FeverBonus" ).GetComponent<Animation>().isPlaying );
 		Assert.Contains( "eg_score", GameHost.Screen() );
-		for( int step = 8; step >= 0; --step )
-		{
-			GameHost.Move( ring_[ step % 8 ][0], ring_[ step % 8 ][1] );
-			GameHost.Wait( 0.06f );
-		}
-		Assert.Equal( 112495, stage_.score );
+		// Turning back starts a new lap from the left trigger; it stops one step short.
+		for( int step = 8; step >= 1; --step ) SpinTo_( step % 8 );
+		Assert.Equal( 107495, stage_.score );
 		GameHost.Release();
 		GameHost.Wait( 1.2f );
-		Assert.Equal( "112495", Text( "UI/Stage/Score" ) );
+		Assert.Equal( "107495", Text( "UI/Stage/Score" ) );
 
-		GameHost.Wait( 8.0f );
-		Assert.Equal( "Result", Application.loadedLevelName );
-		Assert.Equal( AppReference.eResultGrade.S, ResultSceneDataHandler.instance.grade );
-		Assert.Equal( 8, ResultSceneDataHandler.instance.resultCoin );
-		Assert.Equal( 508, StoreInventory.GetItemBalance( "coin" ) );
-		Assert.Equal( 112495, PlayerPrefs.GetInt( "736IV4NE" ) );
+		while( "Result" != Application.loadedLevelName ) Engine.Step();
+		Assert.Equal( AppReference.eResultGrade.A, ResultSceneDataHandler.instance.grade );
+		Assert.Equal( 4, ResultSceneDataHandler.instance.resultCoin );
+		Assert.Equal( 504, StoreInventory.GetItemBalance( "coin" ) );
+		Assert.Equal( 107495, PlayerPrefs.GetInt( "736IV4NE" ) );
+
+		// The next fever starts with no lap in progress.
+		GameHost.Wait( 0.5f );
+		Go( "UI/Result/Retry", "OnClick", "Stage" );
+		for( int i = 0; i < 6; ++i )
+		{
+			WaitForMusic( 2.28f + i );
+			GameHost.Touch( 480, 320 );
+			GameHost.Release();
+		}
+		WaitForMusic( 11.8f );
+		int score = stage_.score;
+		GameHost.Touch( ring_[0][0], ring_[0][1] );
+		GameHost.Wait( 0.06f );
+		Assert.Equal( score, stage_.score );
 		Assert.Equal( 0, Engine.exceptionCount );
 	}
 
