@@ -208,7 +208,7 @@ public class MusicListSceneLogicScript : AbstractSceneLogicScript< MusicListScen
 		DisplayShopUIValues_();
 
 		// 初期パターンはランダム
-		OnEventSelectDiffcultyPatternRandom();
+		uiHandler_.OnEventPatternR();
 	}
 
 	// 楽曲リストの表示に必要なリスト生成

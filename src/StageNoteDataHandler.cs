@@ -293,6 +293,8 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 			}
 		}
 		
+		syncValue_ = defaultSyncValue_ + EncryptedPlayerPrefs.GetFloat("E3JG8NVT");
+		
 		// データをノート派別に詳細を算出
 		for (int indexData = 0, countData = listNoteData_.Count; indexData < countData; indexData++) {
 			StageNoteData tmpData = listNoteData_[indexData];
@@ -301,10 +303,6 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 
 		reader.Close();
 		stringReader.Close();
-		
-		// This runs after the timings above were computed, so those timings used the offset held
-		// before this call. The new sum takes effect on the next Initialize.
-		syncValue_ = defaultSyncValue_ + EncryptedPlayerPrefs.GetFloat("E3JG8NVT");
 		return true;
 	}
 
@@ -712,9 +710,9 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 				float holdTerm = refData.sustainedTime - refData.fixedTime;
 				if(refData.headGoodTimeline + holdTerm > _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.miss;
-				}else if(refData.headGoodTimeline + holdTerm <= _currentMusicTime && refData.headGreatTimeline > _currentMusicTime) {
+				}else if(refData.headGoodTimeline + holdTerm <= _currentMusicTime && refData.headGreatTimeline + holdTerm > _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.good;
-				}else if(refData.headGreatTimeline + holdTerm <= _currentMusicTime && refData.headExcellentTimeline > _currentMusicTime) {
+				}else if(refData.headGreatTimeline + holdTerm <= _currentMusicTime && refData.headExcellentTimeline + holdTerm > _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.great;
 				}else if(refData.headExcellentTimeline + holdTerm <= _currentMusicTime && refData.tailGoodTimeline >= _currentMusicTime) {
 					refData.noteDetermind = AppReference.eNoteDeterminedValue.excellent;

@@ -1021,7 +1021,8 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 	}
 
 	/// <summary>
-	/// Unlike the first countdown this leaves bCounting unchanged.
+	/// Like the first countdown this clears bCounting, which a pause during the first countdown
+	/// leaves set.
 	/// </summary>
 	private void OnEventResumeCountEnd()
 	{
@@ -1029,6 +1030,7 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 		noteAnimatorHandler_.ResumeAll();
 		particleEffectHandler_.ResumeAllEffect();
 		stageSceneDataHandler_.paused = false;
+		stageSceneDataHandler_.bCounting = false;
 	}
 
 	/// <summary>
@@ -1490,8 +1492,8 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 		
 		// The balance is read before paying, so the result scene can show before and after.
 		resultSceneDataHandler.currentCoin = StoreInventory.GetItemBalance("coin");
-		// Coins are given only for amounts 0 to 460. resultCoin is set either way.
-		if(0 <= coin && coin <= 460)
+		// Coins are given for amounts 0 to 520, every amount the table above gives.
+		if(0 <= coin && coin <= 520)
 			StoreInventory.GiveItem("coin", coin);
 		resultSceneDataHandler.resultCoin = coin;
 

@@ -97,7 +97,7 @@ public class StageNoteDataHandlerTests : TestWorld
 
 	[Theory]
 	[InlineData( 7.30f, AppReference.eNoteDeterminedValue.excellent )]
-	[InlineData( 7.60f, AppReference.eNoteDeterminedValue.excellent )]
+	[InlineData( 7.13f, AppReference.eNoteDeterminedValue.great )]
 	[InlineData( 6.80f, AppReference.eNoteDeterminedValue.miss )]
 	public void AHoldIsJudgedAgainWhenReleasedAtItsEndOrTooEarly( float _release, AppReference.eNoteDeterminedValue _expected )
 	{

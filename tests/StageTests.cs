@@ -130,6 +130,32 @@ public class StageTests : TestWorld
 	}
 
 	[Fact]
+	public void TheSavedNoteOffsetMovesTheFirstStagesBestTouchTime()
+	{
+		BootToDJList();
+		Send( "UI/DJList/SettingButton", "OnClick" );
+		Send( "UI/DJList", "OnEventSettingNoteSynchro", "0.8" );
+		Send( "UI/DJList/Setting/Close", "OnClick" );
+		StartStage( 1, "Easy", "PatternA" );
+		WaitForMusic( 2.88f );
+		Tap( 480, 320 );
+		Assert.Equal( 1, stage_.excellentCount );
+	}
+
+	[Fact]
+	public void PausingInTheFirstCountdownAndResumingStillBringsTheNotes()
+	{
+		BootToDJList();
+		StartStage( 1, "Easy", "PatternA" );
+		GameHost.Wait( 1.5f );
+		Send( "UI/Stage/Pause", "OnClick" );
+		Send( "UI/Stage/PauseMenu/Resume", "OnClick" );
+		WaitForMusic( 2.28f );
+		Tap( 480, 320 );
+		Assert.Equal( 1, stage_.excellentCount );
+	}
+
+	[Fact]
 	public void LeavingForTheMusicListGoesThroughAnAdUnlessNoAdsIsOwned()
 	{
 		BootToDJList();
@@ -145,6 +171,7 @@ public class StageTests : TestWorld
 
 		StoreInventory.GiveItem( "no_advertisement", 1 );
 		Send( "UI/MusicList/Panel/List/MusicListItem(Clone)[1]", "OnClick" );
+		Assert.False( Shows( "UI/MusicList/SelectDifficulty/PatternASelected" ) );
 		Go( "UI/MusicList/SelectDifficulty/Easy", "OnClick", "Stage" );
 		Assert.False( Shows( "UI/Stage/PauseMenu" ) );
 		WaitForMusic( 1.0f );
