@@ -581,6 +581,9 @@ internal static class Levels
 		logic.bgEffectDJNadia = Particle_( "BGEffectNadia", prefabs, 4.0f, true ).gameObject;
 		logic.bgEffectDJMax = Particle_( "BGEffectMax", prefabs, 4.0f, true ).gameObject;
 		logic.bgEffectDJSky = Particle_( "BGEffectSky", prefabs, 4.0f, true ).gameObject;
+		// Only the background plays on awake, as placed in Unity; the game plays the other effects.
+		foreach( GameObject background in new GameObject[] { logic.bgEffectDJNadia, logic.bgEffectDJMax, logic.bgEffectDJSky } )
+			background.GetComponent<ParticleSystem>().playOnAwake = true;
 	}
 
 	/// <summary>

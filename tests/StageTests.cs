@@ -84,6 +84,7 @@ public class StageTests : TestWorld
 		Tap( 480, 320 );
 		Assert.Equal( 1, Handheld.vibrationCount );
 		Assert.Contains( "eg_judge_perfect", GameHost.Screen() );
+		Assert.Contains( "effect BGEffectNadia playing", GameHost.Screen() );
 
 		Engine.Reset();
 		GameHost.ResetStatics();

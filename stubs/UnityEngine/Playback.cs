@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's timed playback: AudioSource (sound time runs with real time and
 // stops at the clip's end unless it loops), Animation (clips with events sent by SendMessage),
-// Animator (plays the clip named like the state) and ParticleSystem (plays for its duration).
-// Nothing is heard or drawn; only the state and the timing are kept.
+// Animator (plays the clip named like the state) and ParticleSystem (plays for its duration, and
+// from the start when it comes alive if playOnAwake is set). Nothing is heard or drawn; only the
+// state and the timing are kept.
 using System;
 using System.Collections.Generic;
 
@@ -256,6 +257,7 @@ namespace UnityEngine
 		[SerializeField] private float duration_ = 1.0f;
 		[SerializeField] private float playbackSpeed_ = 1.0f;
 		public bool loop = false;
+		public bool playOnAwake = false;
 		private eState state_ = eState.stopped;
 		private float time_ = 0.0f;
 
@@ -309,6 +311,11 @@ namespace UnityEngine
 			{
 				if( system != this ) yield return system;
 			}
+		}
+
+		internal override void OnRunningChanged( bool _running )
+		{
+			if( _running && playOnAwake ) Play();
 		}
 
 		internal override void Tick( float _deltaTime, float _unscaledDeltaTime )
