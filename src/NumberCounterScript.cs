@@ -118,7 +118,7 @@ public class NumberCounterScript : MonoBehaviour
     }
 
     /// <summary>
-    /// 有効化のたびに呼び出し: a counter shown again counts its new value again.
+    /// 有効化のたびに呼び出し.
     /// </summary>
     private void OnEnable()
     {

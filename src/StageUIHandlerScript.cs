@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// StageScene에 쓰이는 UI Component들을 제어한다: the countdown, score and combo, the fever gauge and
-/// its bonus animation, the pause menu and the common popup.
+/// StageScene에 쓰이는 UI Component들을 제어한다.
 /// </summary>
 public class StageUIHandlerScript : NUIObjectSetHandlerScript
 {

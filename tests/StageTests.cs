@@ -70,6 +70,7 @@ public class StageTests : TestWorld
 		Assert.Equal( 625.0f, stage_.feverValue );
 		Assert.True( Shows( "UI/Stage/FeverGauge/Segment3/Frame" ) );
 		Assert.False( Shows( "UI/Stage/FeverGauge/Segment4/Frame" ) );
+		Assert.Equal( 0.125f, GameHost.Find( "UI/Stage/FeverGauge/Segment3/Fill" ).GetComponent<UISprite>().alpha, 3 );
 		Assert.Equal( "0", Text( "UI/Stage/Combo" ) );
 		Assert.Equal( stage_.score.ToString(), Text( "UI/Stage/Score" ) );
 		Assert.Equal( 0, Engine.exceptionCount );

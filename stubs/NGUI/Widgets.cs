@@ -32,7 +32,6 @@ public class UISprite : MonoBehaviour
 
 public class UISpriteData
 {
-	public string name;
 }
 
 public class UIAtlas : MonoBehaviour
@@ -43,9 +42,7 @@ public class UIAtlas : MonoBehaviour
 	public UISpriteData GetSprite( string _name )
 	{
 		if( string.IsNullOrEmpty( _name ) ) return null;
-		UISpriteData sprite = new UISpriteData();
-		sprite.name = _name;
-		return sprite;
+		return new UISpriteData();
 	}
 }
 
@@ -54,9 +51,9 @@ public class UIPanel : MonoBehaviour
 	/// <summary>
 	/// The clipped area: center x, center y, width and height.
 	/// </summary>
-	public Vector4 baseClipRegion = new Vector4( 0.0f, 0.0f, 960.0f, 640.0f );
+	private Vector4 baseClipRegion_ = new Vector4( 0.0f, 0.0f, 960.0f, 640.0f );
 
-	public Vector4 finalClipRegion { get { return baseClipRegion; } }
+	public Vector4 finalClipRegion { get { return baseClipRegion_; } }
 }
 
 public class UIGrid : MonoBehaviour

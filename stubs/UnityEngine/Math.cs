@@ -80,7 +80,6 @@ namespace UnityEngine
 		public float a;
 
 		public Color( float _r, float _g, float _b ) { r = _r; g = _g; b = _b; a = 1.0f; }
-		public Color( float _r, float _g, float _b, float _a ) { r = _r; g = _g; b = _b; a = _a; }
 
 		public static Color white { get { return new Color( 1, 1, 1 ); } }
 	}

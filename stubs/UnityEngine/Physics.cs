@@ -22,7 +22,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Half the screen height in world units.
 		/// </summary>
-		public float orthographicSize = 3.2f;
+		private float orthographicSize_ = 3.2f;
 
 		/// <summary>
 		/// The layers this camera sees, one bit per layer.
@@ -31,14 +31,14 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay( Vector3 _position )
 		{
-			float unitsPerPixel = 2.0f * orthographicSize / Screen.height;
+			float unitsPerPixel = 2.0f * orthographicSize_ / Screen.height;
 			Vector3 offset = new Vector3( ( _position.x - Screen.width * 0.5f ) * unitsPerPixel, ( _position.y - Screen.height * 0.5f ) * unitsPerPixel, 0.0f );
 			return new Ray( transform.position + offset, Vector3.forward );
 		}
 
 		public Vector3 WorldToScreenPoint( Vector3 _position )
 		{
-			float pixelsPerUnit = Screen.height / ( 2.0f * orthographicSize );
+			float pixelsPerUnit = Screen.height / ( 2.0f * orthographicSize_ );
 			Vector3 offset = _position - transform.position;
 			return new Vector3( Screen.width * 0.5f + offset.x * pixelsPerUnit, Screen.height * 0.5f + offset.y * pixelsPerUnit, offset.z );
 		}
@@ -46,20 +46,18 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger = false;
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 	}
 
 	public static class Physics
 	{
 		/// <summary>
-		/// The nearest enabled box collider of an active object that the ray passes through.
+		/// The nearest box collider of an active object that the ray passes through.
 		/// </summary>
 		public static bool Raycast( Ray _ray, out RaycastHit _hitInfo )
 		{
@@ -68,8 +66,7 @@ namespace UnityEngine
 			foreach( Object found in Object.FindObjectsOfType( typeof( BoxCollider ) ) )
 			{
 				BoxCollider box = (BoxCollider)found;
-				if( !box.enabled ) continue;
-				Vector3 min = box.transform.position + box.center - box.size * 0.5f;
+				Vector3 min = box.transform.position - box.size * 0.5f;
 				Vector3 max = min + box.size;
 				float enter;
 				if( !Intersect_( _ray, min, max, out enter ) || enter >= nearest ) continue;
