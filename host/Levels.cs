@@ -583,7 +583,9 @@ internal static class Levels
 		logic.bgEffectDJSky = Particle_( "BGEffectSky", prefabs, 4.0f, true ).gameObject;
 		// Only the background plays on awake, as placed in Unity; the game plays the other effects.
 		foreach( GameObject background in new GameObject[] { logic.bgEffectDJNadia, logic.bgEffectDJMax, logic.bgEffectDJSky } )
+		{
 			background.GetComponent<ParticleSystem>().playOnAwake = true;
+		}
 	}
 
 	/// <summary>
