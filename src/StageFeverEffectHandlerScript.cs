@@ -62,9 +62,9 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
         delegateEndOfFeverTouchEffect_          = _delegateEndOfFeverTouchEffect;
         feverTouchEffectDirectionState_         = eEffectState.play;
 
-        // Each call starts another coroutine, and any earlier one still running keeps going while
-        // the state is play.
-        StartCoroutine( CoroutainFeverTouchEffect_() );
+        // Started by name so that an earlier coroutine still running is stopped first.
+        StopCoroutine( "CoroutainFeverTouchEffect_" );
+        StartCoroutine( "CoroutainFeverTouchEffect_" );
     }
 
     /// <summary>
@@ -85,8 +85,7 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
     }
 
     /// <summary>
-    /// Pausing makes the spin coroutine leave its loop, and ResumeFeverTouchEffect does not restart
-    /// it, so the spin and the duration timer stay halted after a resume.
+    /// Pausing makes the spin coroutine leave its loop; ResumeFeverTouchEffect starts it again.
     /// </summary>
     public void PauseFeverTouchEffect()
     {
@@ -100,6 +99,8 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
         if( null == feverTouchEffect ) return;
         feverTouchEffect.Play();
         feverTouchEffectDirectionState_         = eEffectState.play;
+        StopCoroutine( "CoroutainFeverTouchEffect_" );
+        StartCoroutine( "CoroutainFeverTouchEffect_" );
     }
 
     /// <summary>
@@ -129,14 +130,14 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
 
         if( true == _TRightSpinFLeftSpin )
         {
-            if( temporaryAngularVelocity < currentAngularVelocity_ )
+            if( temporaryAngularVelocity > currentAngularVelocity_ )
             {
                 currentAngularVelocity_ = temporaryAngularVelocity;
             }
         }
         else
         {
-            if( temporaryAngularVelocity > currentAngularVelocity_ )
+            if( temporaryAngularVelocity < currentAngularVelocity_ )
             {
                 currentAngularVelocity_ = temporaryAngularVelocity;
             }
@@ -175,10 +176,10 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
             }
 
             // Example: at 360 degrees per second and a deltaTime of 0.02, the angle grows by 7.2
-            // degrees, which is then rounded to a whole degree.
+            // degrees.
             float angularValue = feverTouchEffectTransform_.localRotation.eulerAngles.z + (currentAngularVelocity_ * Time.deltaTime);
 
-            feverTouchEffectTransform_    .localRotation = Quaternion.Euler( 0, 0, Mathf.Round( angularValue ) );
+            feverTouchEffectTransform_    .localRotation = Quaternion.Euler( 0, 0, angularValue );
 
             currentfeverTouchEffectTime_     += Time.deltaTime;
 
@@ -211,12 +212,11 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
         if( true == entireFeverEffect.isPlaying )
         {
             entireFeverEffect.Stop();
-            // Stopping by name only reaches coroutines that were started by name, and the
-            // StartCoroutine below passes an IEnumerator.
             StopCoroutine( "CoroutineAliveCheckFeverEntireEffect_" );
         }
         entireFeverEffect.Play();
-        StartCoroutine( CoroutineAliveCheckFeverEntireEffect_() );
+        // Started by name, so that the StopCoroutine above reaches it.
+        StartCoroutine( "CoroutineAliveCheckFeverEntireEffect_" );
     }
 
     public void StopFeverEntireEffect()
@@ -295,7 +295,7 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
 
         appearanceDirectionState_           = eEffectState.play;
 
-        StartCoroutine( CoroutainFeverAppearance_() );
+        StartCoroutine( "CoroutainFeverAppearance_" );
     }
 
     public void PauseFeverAppearance()
@@ -324,8 +324,7 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
     }
 
     /// <summary>
-    /// Only changes the state; the appearance coroutine has already left its loop on pause, so the
-    /// sequence does not continue.
+    /// The appearance coroutine has left its loop on pause, so it is started again here.
     /// </summary>
     public void ResumeFeverAppearance()
     {
@@ -340,6 +339,8 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
         if( false == eEffectState.pause.Equals( appearanceDirectionState_ ) ) return;
 
         appearanceDirectionState_           = eEffectState.play;
+        StopCoroutine( "CoroutainFeverAppearance_" );
+        StartCoroutine( "CoroutainFeverAppearance_" );
     }
 
     private IEnumerator CoroutainFeverAppearance_()

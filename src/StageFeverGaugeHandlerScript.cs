@@ -8,7 +8,7 @@ public class StageFeverGaugeHandlerScript : MonoBehaviour
     public float maxValue;
     public StageFeverGaugeElementScript[] arrayElement;
     private int elementCount;
-    private int intervalValue;
+    private float intervalValue;
 
     public void SetGauge( float _value )
     {
@@ -45,9 +45,8 @@ public class StageFeverGaugeHandlerScript : MonoBehaviour
         if( null == arrayElement ) return;
 
         elementCount    = arrayElement.Length;
-        // Truncated to an integer, so any remainder of maxValue is spread over no segment.
         // SetGauge depends on Start having run first.
-        intervalValue   = (int)( System.Math.Truncate( (double)maxValue / (double)elementCount ) );
+        intervalValue   = maxValue / elementCount;
 
         for( int i=0, iMax=arrayElement.Length; i<iMax; ++i )
         {

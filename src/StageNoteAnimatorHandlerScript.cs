@@ -190,8 +190,8 @@ public class StageNoteAnimatorHandlerScript : SingletonMonoBehaviour<StageNoteAn
 			return null;
 		}
 		for ( int i = 0, iMax = this.arrayNoteAnimationPrefab.Length; i < iMax; ++i ) {
-			// Entries are dereferenced without a null check here, unlike the loop in LoadSource_.
-			if ( this.arrayNoteAnimationPrefab[ i ].noteType.Equals( _noteType ) ) {
+			// Empty slots are skipped, as in LoadSource_.
+			if ( this.arrayNoteAnimationPrefab[ i ] != null && this.arrayNoteAnimationPrefab[ i ].noteType.Equals( _noteType ) ) {
 				return this.arrayNoteAnimationPrefab[ i ].noteAnimationPrefab;
 			}
 		}
@@ -271,9 +271,11 @@ public class StageNoteAnimatorHandlerScript : SingletonMonoBehaviour<StageNoteAn
 			return;
 		}
 
-		// Saves the current speed so that Resume can restore it. Calling Pause twice without a
-		// Resume saves 0, so Pause and Resume should be called in pairs.
-		animationSet.previousPlaySpeed = animationSet.animator.speed;
+		// Saves the current speed so that Resume can restore it. A second Pause before the Resume
+		// keeps the speed the first one saved.
+		if ( animationSet.animator.speed != 0f ) {
+			animationSet.previousPlaySpeed = animationSet.animator.speed;
+		}
 		animationSet.animator.speed = 0f;
 	}
 
@@ -281,9 +283,11 @@ public class StageNoteAnimatorHandlerScript : SingletonMonoBehaviour<StageNoteAn
 	/// 外部からアニメーションを全て一時停止する
 	/// </summary>
 	public void PauseAll() {
-		// Pauses every active animation the same way as Pause, overwriting each saved speed.
+		// Pauses every active animation the same way as Pause.
 		foreach ( var animationSet in this.dicActiveNoteAnimation_ ) {
-			animationSet.Value.previousPlaySpeed = animationSet.Value.animator.speed;
+			if ( animationSet.Value.animator.speed != 0f ) {
+				animationSet.Value.previousPlaySpeed = animationSet.Value.animator.speed;
+			}
 			animationSet.Value.animator.speed = 0f;
 		}
 	}
@@ -309,7 +313,7 @@ public class StageNoteAnimatorHandlerScript : SingletonMonoBehaviour<StageNoteAn
 	/// </summary>
 	public void ResumeAll() {
 		foreach ( var animationSet in this.dicActiveNoteAnimation_ ) {
-			// Resume for every active animation. The same pairing rule with PauseAll applies.
+			// Resume for every active animation.
 			animationSet.Value.animator.speed = animationSet.Value.previousPlaySpeed;
 		}
 	}
@@ -376,9 +380,12 @@ public class StageNoteAnimatorHandlerScript : SingletonMonoBehaviour<StageNoteAn
 			Log.OutputError( "StageNoteAnimatorHandlerScript :: Uninstall : The instanceID is not able to find. // " + _animatorInstanceID );
 			return;
 		}
-		// Resets to waiting before returning the object to the pool, so the next borrower starts
-		// from a neutral state.
+		// Resets to waiting, and a paused animator to its saved speed, before returning the object
+		// to the pool, so the next borrower starts from a neutral state.
 		animationSet.animator.Play( this.GetNoteAnimationHashID( AppReference.eNoteAnimationKey.waiting ) );
+		if ( animationSet.animator.speed == 0f ) {
+			animationSet.animator.speed = animationSet.previousPlaySpeed;
+		}
 
 		ObjectPool objectPool;
 		if ( !this.dicNoteAnimationObjectPool_.TryGetValue( animationSet.noteType, out objectPool ) ) {
@@ -399,6 +406,9 @@ public class StageNoteAnimatorHandlerScript : SingletonMonoBehaviour<StageNoteAn
 		// enumerating would throw.
 		foreach ( var animationSet in this.dicActiveNoteAnimation_ ) {
 			animationSet.Value.animator.Play( this.GetNoteAnimationHashID( AppReference.eNoteAnimationKey.waiting ) );
+			if ( animationSet.Value.animator.speed == 0f ) {
+				animationSet.Value.animator.speed = animationSet.Value.previousPlaySpeed;
+			}
 			ObjectPool objectPool;
 			if ( !this.dicNoteAnimationObjectPool_.TryGetValue( animationSet.Value.noteType, out objectPool ) ) {
 				Log.OutputError( "StageNoteAnimatorHandlerScript :: UninstallAll : It is an unrecognized type. // " + animationSet.Value.noteType );

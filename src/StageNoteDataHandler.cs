@@ -95,19 +95,19 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 			switch (reader.Name) 
 			{
 			case "Type":
-				success = tmpData.SetType(int.Parse(reader.Value));
+				success &= tmpData.SetType(int.Parse(reader.Value));
 				break;
 			case "MapID":
-				success = tmpData.SetPosition(int.Parse(reader.Value));
+				success &= tmpData.SetPosition(int.Parse(reader.Value));
 				break;
 			case "NoteDir":
-				success = tmpData.SetDirection(int.Parse(reader.Value));
+				success &= tmpData.SetDirection(int.Parse(reader.Value));
 				break;
 			case "NoteTime":
-				tmpData.fixedTime = float.Parse(reader.Value);
+				tmpData.fixedTime = float.Parse(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case "NoteTerm":
-				tmpData.sustainedTime = float.Parse(reader.Value);
+				tmpData.sustainedTime = float.Parse(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			}
 		}
@@ -205,9 +205,8 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 			}
 			else	// テールがなかった時
 			{
-				// With no tail, the length is taken from the loaded sustainedTime minus the
-				// already shifted fixedTime.
-				float fallbackTailTerm			= _targetData.sustainedTime - _targetData.fixedTime;
+				// With no tail, the length is the loaded sustainedTime, the note's NoteTerm.
+				float fallbackTailTerm			= _targetData.sustainedTime;
 				_targetData.sustainedTime		= _targetData.fixedTime + fallbackTailTerm;
 				_targetData.tailExcellentTimeline = _targetData.fixedTime + fallbackTailTerm * table.tailExcellentRatio;
 				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ fallbackTailTerm * table.tailGreatRatio;
@@ -249,7 +248,7 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 			}
 			else	// テールがなかった時
 			{
-				float hfallbackTailTerm			= _targetData.sustainedTime - _targetData.fixedTime;
+				float hfallbackTailTerm			= _targetData.sustainedTime;
 				_targetData.sustainedTime		= _targetData.fixedTime + hfallbackTailTerm;
 				_targetData.tailExcellentTimeline = _targetData.fixedTime + hfallbackTailTerm * table.tailExcellentRatio;
 				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ hfallbackTailTerm * table.tailGreatRatio;
@@ -330,15 +329,17 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 					switch(tmpData.typeValue)
 					{
 					case AppReference.eNoteType.holdTail:
-						// Scans backward for the hold head at the same position. The loop stops at
-						// i > 0, so element 0 is not examined, and every matching head invokes the
-						// callback.
-						for(int i = targetNoteIndex_-1, length = 0; i > length; --i)
+					case AppReference.eNoteType.hitTail:
+						// Scans backward, down to element 0, for the nearest head of the tail's kind at
+						// the same position, and reports it once.
+						AppReference.eNoteType headType = AppReference.eNoteType.holdTail == tmpData.typeValue ? AppReference.eNoteType.holdHead : AppReference.eNoteType.hitHead;
+						for(int i = targetNoteIndex_-1, length = 0; i >= length; --i)
 						{
-							if(listNoteData_[i].typeValue == AppReference.eNoteType.holdHead &&
+							if(listNoteData_[i].typeValue == headType &&
 							   listNoteData_[i].positionValue == tmpData.positionValue)
 							{
 								callbackEndOfNoteData.Invoke(listNoteData_[i].tailGoodTimeline - listNoteData_[i].fixedTime);
+								break;
 							}
 						}
 						break;

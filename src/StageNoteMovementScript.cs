@@ -54,12 +54,13 @@ public class StageNoteMovementScript : MonoBehaviour {
 		//	ジャンプ（放物線）
 		if (bJump) {
 
+			float fPrevJumpTime = fJumpTime;
 			fJumpTime += Time.deltaTime;
 
-			// x and y are the total displacement since the jump began, and they are added to the
-			// current position every frame.
-			float x = fJumpVelocity * Mathf.Cos((fJumpAngle * Mathf.PI) / 180.0f) * fJumpTime + FRICTION * fJumpTime; //X成分は摩擦が働き移動速度がおちる
-			float y = fJumpVelocity * Mathf.Sin((fJumpAngle * Mathf.PI) / 180.0f) * fJumpTime + GRAVITY * fJumpTime * fJumpTime; //Y成分は重力がはたらく
+			// x and y are this frame's part of the displacement since the jump began: the
+			// parabola at fJumpTime less the parabola at the previous frame's time.
+			float x = fJumpVelocity * Mathf.Cos((fJumpAngle * Mathf.PI) / 180.0f) * (fJumpTime - fPrevJumpTime) + FRICTION * (fJumpTime - fPrevJumpTime); //X成分は摩擦が働き移動速度がおちる
+			float y = fJumpVelocity * Mathf.Sin((fJumpAngle * Mathf.PI) / 180.0f) * (fJumpTime - fPrevJumpTime) + GRAVITY * (fJumpTime * fJumpTime - fPrevJumpTime * fPrevJumpTime); //Y成分は重力がはたらく
 
 			//X成分は逆再生できないので0より小さい値にならないようにする
 			if (x < 0) {

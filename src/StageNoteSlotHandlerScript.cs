@@ -47,15 +47,13 @@ public class StageNoteSlotHandlerScript : TouchEventHandlerScript<StageNoteSlotH
 					arrayNoteSlotScript[i].Reset();
 					arrayNoteSlotScript[i].slotPositionValue = arrayNoteSlotPosition[j].positionValue;
 				}
-
-				// These assignments sit inside the inner loop and repeat once per position entry,
-				// so a slot gets its delegates only when arrayNoteSlotPosition has at least one
-				// element.
-				arrayNoteSlotScript[i].delegateOnPress		= ( OnEventPress );
-				arrayNoteSlotScript[i].delegateOnHoverOver	= ( OnEventHoverOver );
-				arrayNoteSlotScript[i].delegateOnHoverOut	= ( OnEventHoverOut );
-				arrayNoteSlotScript[i].delegateOnRelease	= ( OnEventRelease );
 			}
+
+			// Every slot gets its delegates, whatever position entries there are.
+			arrayNoteSlotScript[i].delegateOnPress		= ( OnEventPress );
+			arrayNoteSlotScript[i].delegateOnHoverOver	= ( OnEventHoverOver );
+			arrayNoteSlotScript[i].delegateOnHoverOut	= ( OnEventHoverOut );
+			arrayNoteSlotScript[i].delegateOnRelease	= ( OnEventRelease );
 		}
 
 		return true;

@@ -198,8 +198,8 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 		}
 
 		for ( int i = 0, n = arrayParticleEffectPrefab.Length; i < n; ++i ) {
-			// A null entry here would throw, since it is not checked as it is in LoadSource_.
-			if ( arrayParticleEffectPrefab[ i ].effectID.Equals( _effectKey ) ) {
+			// A null entry is skipped, as in LoadSource_.
+			if ( null != arrayParticleEffectPrefab[ i ] && arrayParticleEffectPrefab[ i ].effectID.Equals( _effectKey ) ) {
 				return arrayParticleEffectPrefab[ i ].effectPrefab;
 			}
 		}
@@ -364,6 +364,8 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 			KeyValuePair< int, ActiveParticleSet > orgInfo = dicActiveParticle_.ElementAt( i );
 			
 			orgInfo.Value.particle.Stop();
+			// Clear removes live particles so a reused object starts empty, as in Stop.
+			orgInfo.Value.particle.Clear();
 
 			listDeactiveParticleKey_.Add( orgInfo.Key );
 

@@ -1773,9 +1773,12 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 		}
 		
 		stageSceneDataHandler_.score += stageSceneDataHandler_.scoreExcellent + GetComboBonus( stageSceneDataHandler_.scoreExcellent );
-		// Held and hit ticks add the great fever bonus and are not capped at feverMax, unlike the
-		// judged paths.
+		// Held and hit ticks add the great fever bonus, capped at feverMax as on the judged paths.
 		stageSceneDataHandler_.feverValue += stageSceneDataHandler_.feverUnitValue * stageSceneDataHandler_.feverBonusGreat;
+		if ( stageSceneDataHandler_.feverMax < stageSceneDataHandler_.feverValue )
+		{
+			stageSceneDataHandler_.feverValue = stageSceneDataHandler_.feverMax;
+		}
 
 		// vibration
 		if ( AppReference.eVibrateSetting.high.Equals( stageSceneDataHandler_.vibrateSetting ) )
@@ -1844,6 +1847,10 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 		
 		stageSceneDataHandler_.score += stageSceneDataHandler_.scoreExcellent + GetComboBonus( stageSceneDataHandler_.scoreExcellent );
 		stageSceneDataHandler_.feverValue += stageSceneDataHandler_.feverUnitValue * stageSceneDataHandler_.feverBonusGreat;
+		if ( stageSceneDataHandler_.feverMax < stageSceneDataHandler_.feverValue )
+		{
+			stageSceneDataHandler_.feverValue = stageSceneDataHandler_.feverMax;
+		}
 
 		// vibration
 		if ( AppReference.eVibrateSetting.high.Equals( stageSceneDataHandler_.vibrateSetting ) )

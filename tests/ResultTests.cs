@@ -60,6 +60,8 @@ public class ResultTests : TestWorld
 		}
 		Assert.True( GameHost.Find( "UI/Stage/FeverBonus" ).GetComponent<Animation>().isPlaying );
 		Assert.Contains( "eg_score", GameHost.Screen() );
+		// Each step adds one step of spin, which the friction takes away before the next.
+		Assert.Equal( 0.0f, GameHost.Find( "FeverEffects/FeverTouch" ).transform.localRotation.eulerAngles.z );
 		// Turning back starts a new lap from the left trigger; it stops one step short.
 		for( int step = 8; step >= 1; --step ) SpinTo_( step % 8 );
 		Assert.Equal( 107495, stage_.score );

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Xunit;
 
 /// <summary>
@@ -49,6 +50,12 @@ public class StageNoteDataHandlerTests : TestWorld
 		Assert.Equal( 2.3f, handler_.GetNoteData( 0 ).fixedTime, 3 );
 		Assert.Equal( AppReference.eNoteState.isDetermined, handler_.GetNoteData( 3 ).noteState );
 		Assert.Equal( AppReference.eNoteType.OutOfRange, handler_.GetNoteType( 7 ) );
+		// The chart reads the same on a device whose decimal separator is a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo( "de-DE" );
+		try { Assert.True( handler_.Initialize( "Music/test/chart", 1.0f ) ); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal( 2.3f, handler_.GetNoteData( 0 ).fixedTime, 3 );
 		Assert.False( handler_.Initialize( "Music/test/missing", 1.0f ) );
 		Assert.Equal( 0, handler_.GetCount() );
 	}
@@ -66,6 +73,18 @@ public class StageNoteDataHandlerTests : TestWorld
 		Assert.Equal( -1.0f, endDelay );
 		handler_.AppearanceProgress( 20.0f, 1.0f );
 		Assert.Equal( 1.4f, endDelay, 3 );
+
+		// A chart ending on a hold or hit tail reports its head's end once, a head at index 0 too.
+		WriteResource( "Music/test/hold.xml", "<NoteSave><Note Type=\"4\" MapID=\"1\" NoteTime=\"2.0\" /><Note Type=\"5\" MapID=\"1\" NoteTime=\"3.0\" /></NoteSave>" );
+		WriteResource( "Music/test/hit.xml", "<NoteSave><Note Type=\"6\" MapID=\"9\" NoteTime=\"2.0\" /><Note Type=\"7\" MapID=\"9\" NoteTime=\"3.0\" /></NoteSave>" );
+		foreach( string chart in new[] { "hold", "hit" } )
+		{
+			List<float> ends = new List<float>();
+			handler_.callbackEndOfNoteData = _delay => ends.Add( _delay );
+			Assert.True( handler_.Initialize( "Music/test/" + chart, 1.0f ) );
+			handler_.AppearanceProgress( 20.0f, 1.0f );
+			Assert.Equal( 1.4f, Assert.Single( ends ), 3 );
+		}
 	}
 
 	[Theory]

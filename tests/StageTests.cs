@@ -129,6 +129,15 @@ public class StageTests : TestWorld
 		WaitForMusic( 2.28f );
 		Tap( 480, 320 );
 		Assert.Equal( 1, stage_.excellentCount );
+
+		// Pausing again in the countdown keeps the notes' own speed: the judged note's end plays out.
+		Send( "UI/Stage/Pause", "OnClick" );
+		Send( "UI/Stage/PauseMenu/Resume", "OnClick" );
+		GameHost.Wait( 1.0f );
+		Send( "UI/Stage/Pause", "OnClick" );
+		Send( "UI/Stage/PauseMenu/Resume", "OnClick" );
+		WaitForMusic( 2.8f );
+		Assert.DoesNotContain( "note tile_normal_end at center", GameHost.Screen() );
 	}
 
 	[Fact]
