@@ -82,14 +82,13 @@ public class DJListItemHandlerScript : MonoBehaviour {
 	
 	public void RemoveAllItems()
 	{
-		// This exits when nothing has been displayed yet, even if table rows are queued, so those
-		// pending rows are kept.
+		// Queued table rows are cleared even when nothing has been displayed yet.
+		listDisplayItemTable_.Clear();
 		if(0>=listDisplayedItem_.Count)
 		{
 			return;
 		}
 		
-		listDisplayItemTable_.Clear();
 		listDisplayedItem_.Clear();
 		
 		// Uses the cached grid field and not listGrid, so it needs listGrid to have been read
@@ -190,11 +189,9 @@ public class DJListItemHandlerScript : MonoBehaviour {
 	
 	public void OnEventTouchMoved(int _index)
 	{
-		int instanceID;
-		
-		// Effect Sound
-        SingletonMonoBehaviour<AudioPlayerScript>.instance.PlayAudio(AppReference.eAudioID.eg_category_move, false, effectSoundVolume_, out instanceID);
-		SingletonMonoBehaviour<AudioPlayerScript>.instance.PlayAudio(AppReference.eAudioID.eg_category_move, false, effectSoundVolume_, out instanceID);
+		// Effect Sound: one-shots, which remove themselves when they end.
+        SingletonMonoBehaviour<AudioPlayerScript>.instance.PlayAudioOneShot(AppReference.eAudioID.eg_category_move, effectSoundVolume_);
+		SingletonMonoBehaviour<AudioPlayerScript>.instance.PlayAudioOneShot(AppReference.eAudioID.eg_category_move, effectSoundVolume_);
 	}
 	
 	public void OnEventListItemSelected(int _index)

@@ -102,7 +102,7 @@ public class DJListItemScript : MonoBehaviour {
 		thisTransform.localScale = new Vector3(scale, scale, 1);
 		
 		// Color Alpha
-		enabledDJSymbol.color = new Color(maxAlpha, maxAlpha, maxAlpha);
+		enabledDJSymbol.alpha = maxAlpha;
 	}
 	
 	public void SetEnabledDJSymbol(string _spriteName)

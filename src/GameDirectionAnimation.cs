@@ -81,6 +81,21 @@ public class GameDirectionAnimation
     }
 
     /// <summary>
+    /// Animation 再開.
+    /// </summary>
+    public void Resume()
+    {
+        if (null == targetAnimation) { return; }
+        if (null == targetAnimation.clip) { return; }
+
+        if (targetAnimation.isPlaying)
+        {
+            // Undoes the zero speed that Pause sets.
+            targetAnimation[targetAnimation.clip.name].speed = durationRatio;
+        }
+    }
+
+    /// <summary>
     /// Animation 再生停止.
     /// </summary>
     public void Stop()

@@ -35,6 +35,11 @@ public class GameDirectionAudioSource
     /// </summary>
     private bool wasPlayed_;
 
+    /// <summary>
+    /// 一時停止中かどうかのフラグ.
+    /// </summary>
+    private bool paused_;
+
     //////////////////////////////////////////////////
     //  メソッド定義.
     //////////////////////////////////////////////////
@@ -65,6 +70,22 @@ public class GameDirectionAudioSource
         if (targetAudioSource.isPlaying)
         {
             targetAudioSource.Pause();
+            paused_ = true;
+        }
+    }
+
+    /// <summary>
+    /// AudioSource 再開.
+    /// </summary>
+    public void Resume()
+    {
+        if (null == targetAudioSource) { return; }
+
+        if (paused_)
+        {
+            // Play goes on from where Pause left the sound.
+            targetAudioSource.Play();
+            paused_ = false;
         }
     }
 
@@ -77,6 +98,7 @@ public class GameDirectionAudioSource
 
         targetAudioSource.Stop();
         wasPlayed_ = false;
+        paused_ = false;
     }
 
     /// <summary>

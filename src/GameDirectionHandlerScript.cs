@@ -67,6 +67,11 @@ public class GameDirectionHandlerScript : MonoBehaviour
     /// </summary>
     private float playStartedTime_;
 
+    /// <summary>
+    /// 一時停止した時刻.
+    /// </summary>
+    private float pausedTime_;
+
     //////////////////////////////////////////////////
     //  継承メソッド定義.
     //////////////////////////////////////////////////
@@ -83,14 +88,11 @@ public class GameDirectionHandlerScript : MonoBehaviour
         switch (handlerState_)
         {
             case eState.stop:
-                // The start time is taken only when starting from stop; resuming from pause keeps
-                // the old start time, so paused time still counts toward delays and
-                // entirePlayTime.
                 playStartedTime_ = Time.time;
                 handlerState_ = eState.play;
                 break;
             case eState.pause:
-                handlerState_ = eState.play;
+                Resume();
                 break;
             default:
                 break;
@@ -129,6 +131,7 @@ public class GameDirectionHandlerScript : MonoBehaviour
             }
         }
 
+        pausedTime_ = Time.time;
         handlerState_ = eState.pause;
     }
 
@@ -137,10 +140,36 @@ public class GameDirectionHandlerScript : MonoBehaviour
     /// </summary>
     public void Resume()
     {
-        // Resume only changes state; the children are not unpaused here, and paused animations
-        // keep zero speed until they are played again.
+        // The start time moves on by the time spent paused, so paused time counts toward neither
+        // the delays nor entirePlayTime, and the children go on from where they were paused.
         if (eState.pause.Equals(handlerState_))
         {
+            playStartedTime_ += Time.time - pausedTime_;
+
+            if (null != arrayAnimationTable)
+            {
+                for (int i = 0, length = arrayAnimationTable.Length; i < length; i++)
+                {
+                    arrayAnimationTable[i].Resume();
+                }
+            }
+
+            if (null != arrayParticleSystemTable)
+            {
+                for (int i = 0, length = arrayParticleSystemTable.Length; i < length; i++)
+                {
+                    arrayParticleSystemTable[i].Resume();
+                }
+            }
+
+            if (null != arrayAudioSourceTable)
+            {
+                for (int i = 0, length = arrayAudioSourceTable.Length; i < length; i++)
+                {
+                    arrayAudioSourceTable[i].Resume();
+                }
+            }
+
             handlerState_ = eState.play;
         }
     }
@@ -150,9 +179,8 @@ public class GameDirectionHandlerScript : MonoBehaviour
     /// </summary>
     public void Stop()
     {
-        // Stop does nothing while paused, so a paused handler must be resumed before it can be
-        // stopped.
-        if (!eState.play.Equals(handlerState_)) { return; }
+        // A paused handler stops too.
+        if (eState.stop.Equals(handlerState_)) { return; }
 
         if (null != arrayAnimationTable)
         {

@@ -50,6 +50,11 @@ public class GameDirectionParticleSystem
     /// </summary>
     private Vector3 originPosition = Vector3.zero;
 
+    /// <summary>
+    /// 一時停止中かどうかのフラグ.
+    /// </summary>
+    private bool paused_;
+
     //////////////////////////////////////////////////
     //  メソッド定義.
     //////////////////////////////////////////////////
@@ -65,9 +70,9 @@ public class GameDirectionParticleSystem
         if (!loop && wasPlayed_) { return; }
 
         targetParticleSystem.gameObject.SetActive(true);
-        // Example: a duration of 2 with durationRatio 1.5 gives a playback speed of 3; the speed
-        // scales with the system's own duration.
-        float durtion = targetParticleSystem.duration * durationRatio;
+        // Example: durationRatio 1.5 gives a playback speed of 1.5, whatever the system's own
+        // duration.
+        float durtion = durationRatio;
         targetParticleSystem.playbackSpeed = durtion;
 
         // GetComponentsInChildren includes the root system, so the same speed is applied to the
@@ -79,9 +84,12 @@ public class GameDirectionParticleSystem
         }
 
         // The position before the offset is kept so that Stop can put it back; playing again
-        // without Stop adds the offset a second time.
-        originPosition = targetParticleSystem.transform.localPosition;
-        targetParticleSystem.transform.localPosition += offset;
+        // without Stop keeps the offset already added.
+        if (!wasPlayed_)
+        {
+            originPosition = targetParticleSystem.transform.localPosition;
+            targetParticleSystem.transform.localPosition += offset;
+        }
         targetParticleSystem.Play();
 
         wasPlayed_ = true;
@@ -97,6 +105,21 @@ public class GameDirectionParticleSystem
         if (targetParticleSystem.isPlaying)
         {
             targetParticleSystem.Pause();
+            paused_ = true;
+        }
+    }
+
+    /// <summary>
+    /// ParticleSystem 再開.
+    /// </summary>
+    public void Resume()
+    {
+        if (null == targetParticleSystem) { return; }
+
+        if (paused_)
+        {
+            targetParticleSystem.Play();
+            paused_ = false;
         }
     }
 
@@ -111,8 +134,13 @@ public class GameDirectionParticleSystem
         // Clear removes the particles still alive, so the effect disappears at once instead of
         // fading out.
         targetParticleSystem.Clear();
+        // Only a played system was moved by the offset.
+        if (wasPlayed_)
+        {
+            targetParticleSystem.transform.localPosition = originPosition;
+        }
         wasPlayed_ = false;
-        targetParticleSystem.transform.localPosition = originPosition;
+        paused_ = false;
         targetParticleSystem.gameObject.SetActive(false);
     }
 

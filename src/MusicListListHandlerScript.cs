@@ -88,11 +88,10 @@ public class MusicListListHandlerScript : MonoBehaviour
 	// ÉäÉXÉgÇ…ì¸Ç¡ÇƒÇ¢ÇÈÉAÉCÉeÉÄÇÉäÉZÉbÉgÇ∑ÇÈ
 	public void RemoveAllItems()
 	{
-		// Nothing is cleared, table data included, until some items have been drawn, so entries
-		// only added keep building up.
+		// Table data is cleared even before any item has been drawn.
+		listDisplayItemTable_.Clear();
 		if ( 0 >= listDisplayedItem_.Count ) return;
 		
-		listDisplayItemTable_.Clear();
 		listDisplayedItem_.Clear();
 		// Children are destroyed from index 0 until none are left, so every object under the grid
 		// goes, whether or not it was built from this table.

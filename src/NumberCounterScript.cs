@@ -69,6 +69,11 @@ public class NumberCounterScript : MonoBehaviour
     /// </summary>
     private float playStartedTime_;
 
+    /// <summary>
+    /// 一時停止した時刻.
+    /// </summary>
+    private float pausedTime_;
+
     //////////////////////////////////////////////////
     //	継承メソッド定義.
     //////////////////////////////////////////////////
@@ -89,6 +94,8 @@ public class NumberCounterScript : MonoBehaviour
                 handlerState_ = eState.play;
                 break;
             case eState.pause:
+                // The time spent paused does not count toward the run.
+                playStartedTime_ += Time.time - pausedTime_;
                 handlerState_ = eState.play;
                 break;
             default:
@@ -103,6 +110,7 @@ public class NumberCounterScript : MonoBehaviour
     {
         if (!eState.play.Equals(handlerState_)) { return; }
 
+        pausedTime_ = Time.time;
         handlerState_ = eState.pause;
     }
 
@@ -111,7 +119,8 @@ public class NumberCounterScript : MonoBehaviour
     /// </summary>
     public void Stop()
     {
-        if (!eState.play.Equals(handlerState_)) { return; }
+        // A paused counter stops too, so a later Play starts a fresh run.
+        if (eState.stop.Equals(handlerState_)) { return; }
 
         playStartedTime_ = 0.0f;
         handlerState_ = eState.stop;
@@ -143,9 +152,8 @@ public class NumberCounterScript : MonoBehaviour
             // (int)(100*0.5/2) = 25; the cast truncates toward zero.
             int number = (int)((float)value * (ctrlTime - delayTime) / entirePlayTime);
 
-            // The clamp keeps the last ticks from overshooting value, but works only for
-            // non-negative values.
-            if (number > value)
+            // The clamp keeps the last ticks from overshooting value, counting up or down.
+            if (Math.Abs(number) > Math.Abs(value))
             {
                 number = value;
             }

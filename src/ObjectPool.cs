@@ -152,9 +152,9 @@ public class ObjectPool : IDisposable, IEnumerable
 
         for (int i = 0; i < max; ++i)
         {
-            // This throws if Dispose has already cleared the entries; an object not from this pool
-            // is ignored.
-            if (arrayElement_[i].gameObject.Equals(_targetObject))
+            // An object not from this pool, or returned after Dispose has cleared the entries, is
+            // ignored.
+            if (_targetObject.Equals(arrayElement_[i].gameObject))
             {
                 arrayElement_[i].active = false;
                 arrayElement_[i].gameObject.SetActive(false);

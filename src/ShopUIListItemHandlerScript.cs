@@ -67,11 +67,11 @@ public class ShopUIListItemHandlerScript : MonoBehaviour
     */
     public void  RemoveAllItems()
     {
-        // Returns early when nothing has been displayed yet, so table entries added but never
-        // organized are kept too.
+        // Table entries added but never organized are cleared too; with nothing displayed yet,
+        // there is nothing more to remove.
+        listDisplayItemTable_.Clear();
         if( 0 >= listDisplayedItem_.Count ) return;
 
-        listDisplayItemTable_.Clear();
         listDisplayedItem_.Clear();
 
         // Uses the cached grid field, not the listGrid property, so it relies on listGrid having

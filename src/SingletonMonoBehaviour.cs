@@ -20,8 +20,7 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBe
     {
     }
     /// <summary>
-    /// Set by any instance's OnDestroy and never reset, so after that, instance returns null for
-    /// the rest of the run.
+    /// Set when the application quits, so after that, instance returns null.
     /// </summary>
     private static bool applicationIsQuitting_ = false;
 
@@ -61,10 +60,10 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBe
         }
     }
 
-    protected virtual void OnDestroy()
+    protected virtual void OnApplicationQuit()
     {
         // Destroy order at shutdown is unknown, so this keeps later accesses from creating a new
-        // object while quitting.
+        // object while quitting. An object destroyed by a scene change leaves the flag alone.
         applicationIsQuitting_ = true;
     }
 }

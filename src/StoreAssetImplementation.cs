@@ -78,7 +78,7 @@ public class StoreAssetImplementation : IStoreAssets
     /// The coin currency, bought with Records and spent on play passes.
     /// </summary>
     public static VirtualCurrency VCCoin = new VirtualCurrency(
-        "Record",
+        "Coin",
         "",
         codeCoin
     );

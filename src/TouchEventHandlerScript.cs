@@ -20,8 +20,8 @@ public class TouchEventHandlerScript < T > : MonoBehaviour where T : MonoBehavio
 	/// </summary>
 	public static T instance {
 		get {
-			// Once any instance has been destroyed this returns null from then on, so no new
-			// object is created while the application shuts down.
+			// Once the application quits this returns null from then on, so no new object is
+			// created while it shuts down.
 			if( applicationIsQuitting_ ) {
 				return null;
 			}
@@ -44,8 +44,8 @@ public class TouchEventHandlerScript < T > : MonoBehaviour where T : MonoBehavio
 		}
 	}
 	
-	protected virtual void OnDestroy() {
-		// The flag is static and nothing shown resets it.
+	protected virtual void OnApplicationQuit() {
+		// Set on quit only; an object destroyed by a scene change leaves the flag alone.
 		applicationIsQuitting_ = true;
 	}
 #endregion

@@ -86,11 +86,13 @@ public class TouchEventTransmitterScript : MonoBehaviour
 		}
 		else {
 			if( 0 >= Input.touchCount ) {
+				isHovered_	= false;
 				return;
 			}
 			
-			// Reset whenever any touch exists, so the flag only holds while some touch is over
-			// this collider.
+			// The flag only holds while some touch is over this collider, and hover-over is sent
+			// once when one comes onto it, unless continuallyHoverEvent is set.
+			bool wasHovered	= isHovered_;
 			isHovered_	= false;
 			for( int i = 0; Input.touchCount > i; ++ i ) {
 				
@@ -108,7 +110,9 @@ public class TouchEventTransmitterScript : MonoBehaviour
 						break;
 					}
 					else {
-						if( isHovered_ ) {
+						if( wasHovered ) {
+							isHovered_	= true;
+							break;
 						}
 						else {
 							isHovered_	= true;

@@ -20,6 +20,12 @@ public class DJListTests : TestWorld
 		Assert.Equal( "1,000", GameHost.Find( list_ + "[2]" ).GetComponent<DJListItemScript>().priceLabel.text );
 		Assert.Equal( "500", Text( "UI/DJList/Coin" ) );
 		Assert.Equal( "0", Text( "UI/DJList/Record" ) );
+		// Dragging an item plays the move sound, whose sound objects go when it is over.
+		int sources = Object.FindObjectsOfType( typeof( AudioSource ) ).Length;
+		Send( list_ + "[1]", "OnDragEvent" );
+		Assert.Contains( "eg_category_move", GameHost.Screen() );
+		GameHost.Wait( 1.0f );
+		Assert.Equal( sources, Object.FindObjectsOfType( typeof( AudioSource ) ).Length );
 
 		Go( list_ + "[1]", "OnClick", "MusicList" );
 		Assert.Equal( "Give me Groove", Text( "UI/MusicList/Panel/List/MusicListItem(Clone)[0]/Title" ) );

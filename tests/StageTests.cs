@@ -25,6 +25,10 @@ public class StageTests : TestWorld
 		Assert.Contains( "note tile_normal_", GameHost.Screen() );
 		Assert.Contains( "at center", GameHost.Screen() );
 
+		// A finger left on the slot from before the note's window judges nothing; a new touch does.
+		GameHost.Touch( 480, 320 );
+		WaitForMusic( 2.2f );
+		GameHost.Release();
 		WaitForMusic( 2.28f );
 		Tap( 480, 320 );
 		Assert.Equal( 1, stage_.excellentCount );

@@ -90,7 +90,6 @@ namespace UnityEngine
 
 		public static float Sin( float _f ) { return (float)Math.Sin( _f ); }
 		public static float Cos( float _f ) { return (float)Math.Cos( _f ); }
-		public static float Round( float _f ) { return (float)Math.Round( _f, MidpointRounding.ToEven ); }
 		public static float Clamp01( float _value ) { return Math.Max( 0.0f, Math.Min( 1.0f, _value ) ); }
 	}
 }
