@@ -88,35 +88,35 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 
 	void SetNoteData_(ref XmlReader reader)
 	{
-		StageNoteData tmpData = new StageNoteData();
+		StageNoteData noteData = new StageNoteData();
 		bool success = true;
 		while (reader.MoveToNextAttribute()) 
 		{
 			switch (reader.Name) 
 			{
 			case "Type":
-				success &= tmpData.SetType(int.Parse(reader.Value));
+				success &= noteData.SetType(int.Parse(reader.Value));
 				break;
 			case "MapID":
-				success &= tmpData.SetPosition(int.Parse(reader.Value));
+				success &= noteData.SetPosition(int.Parse(reader.Value));
 				break;
 			case "NoteDir":
-				success &= tmpData.SetDirection(int.Parse(reader.Value));
+				success &= noteData.SetDirection(int.Parse(reader.Value));
 				break;
 			case "NoteTime":
-				tmpData.fixedTime = float.Parse(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
+				noteData.fixedTime = float.Parse(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case "NoteTerm":
-				tmpData.sustainedTime = float.Parse(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
+				noteData.sustainedTime = float.Parse(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			}
 		}
 		// Set before the success check. Only successful notes are added, so id always equals the
 		// note's index in the list.
-		tmpData.id = listNoteData_.Count;	// リスト内でのインデックスをセットしておく
+		noteData.id = listNoteData_.Count;	// リスト内でのインデックスをセットしておく
 		if(success)
 		{
-			listNoteData_.Add(tmpData);
+			listNoteData_.Add(noteData);
 		}
 	}
 	/// <summary>
@@ -174,11 +174,11 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 
 		case AppReference.eNoteType.holdHead:	// 頭だけ更新したあと、テール側も更新する
 			_targetData.fixedTime			+= syncValue_;
-			float ftmpHeadTerm				= determinationTerm_ * headDeterminationRatio_;	// 前タイミングの判定の長さ
-			_targetData.appearanceTime		= _targetData.fixedTime - ftmpHeadTerm;			// ノーツの出現時間
-			_targetData.headExcellentTimeline = _targetData.fixedTime - ftmpHeadTerm * table.headExcellentRatio;
-			_targetData.headGreatTimeline	= _targetData.headExcellentTimeline	- ftmpHeadTerm * table.headGreatRatio;
-			_targetData.headGoodTimeline	= _targetData.headGreatTimeline		- ftmpHeadTerm * table.headGoodRatio;
+			float holdHeadTerm				= determinationTerm_ * headDeterminationRatio_;	// 前タイミングの判定の長さ
+			_targetData.appearanceTime		= _targetData.fixedTime - holdHeadTerm;			// ノーツの出現時間
+			_targetData.headExcellentTimeline = _targetData.fixedTime - holdHeadTerm * table.headExcellentRatio;
+			_targetData.headGreatTimeline	= _targetData.headExcellentTimeline	- holdHeadTerm * table.headGreatRatio;
+			_targetData.headGoodTimeline	= _targetData.headGreatTimeline		- holdHeadTerm * table.headGoodRatio;
 			
 			AppReference.eNotePosition posVal = _targetData.positionValue;
 			// Searches forward from the head's own index, because id equals list index. The first
@@ -197,11 +197,11 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 				// The tail's time is shifted here and not in its own case. It must be shifted
 				// exactly once, which relies on each tail being found by only one head.
 				listNoteData_[tailIndex].fixedTime += syncValue_;
-				float tmp_tailTerm				= determinationTerm_ * tailDetermainationRatio_;// 後タイミングの判定の長さ
-				_targetData.sustainedTime		= listNoteData_[tailIndex].fixedTime + tmp_tailTerm;			// ノーツの最長の判定時間
-				_targetData.tailExcellentTimeline = listNoteData_[tailIndex].fixedTime + tmp_tailTerm * table.tailExcellentRatio;
-				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ tmp_tailTerm * table.tailGreatRatio;
-				_targetData.tailGoodTimeline	= _targetData.tailGreatTimeline		+ tmp_tailTerm * table.tailGoodRatio;
+				float holdTailTerm				= determinationTerm_ * tailDetermainationRatio_;// 後タイミングの判定の長さ
+				_targetData.sustainedTime		= listNoteData_[tailIndex].fixedTime + holdTailTerm;			// ノーツの最長の判定時間
+				_targetData.tailExcellentTimeline = listNoteData_[tailIndex].fixedTime + holdTailTerm * table.tailExcellentRatio;
+				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ holdTailTerm * table.tailGreatRatio;
+				_targetData.tailGoodTimeline	= _targetData.tailGreatTimeline		+ holdTailTerm * table.tailGoodRatio;
 			}
 			else	// テールがなかった時
 			{
@@ -222,37 +222,37 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 
 		case AppReference.eNoteType.hitHead:	// 頭だけ更新したあと、テール側も更新する
 			_targetData.fixedTime			+= syncValue_;
-			float htmpHeadTerm				= determinationTerm_ * headDeterminationRatio_;	// 前タイミングの判定の長さ
-			_targetData.appearanceTime		= _targetData.fixedTime - htmpHeadTerm;			// ノーツの出現時間
-			_targetData.headExcellentTimeline = _targetData.fixedTime - htmpHeadTerm * table.headExcellentRatio;
-			_targetData.headGreatTimeline	= _targetData.headExcellentTimeline	- htmpHeadTerm * table.headGreatRatio;
-			_targetData.headGoodTimeline	= _targetData.headGreatTimeline		- htmpHeadTerm * table.headGoodRatio;
+			float hitHeadTerm				= determinationTerm_ * headDeterminationRatio_;	// 前タイミングの判定の長さ
+			_targetData.appearanceTime		= _targetData.fixedTime - hitHeadTerm;			// ノーツの出現時間
+			_targetData.headExcellentTimeline = _targetData.fixedTime - hitHeadTerm * table.headExcellentRatio;
+			_targetData.headGreatTimeline	= _targetData.headExcellentTimeline	- hitHeadTerm * table.headGreatRatio;
+			_targetData.headGoodTimeline	= _targetData.headGreatTimeline		- hitHeadTerm * table.headGoodRatio;
 			
-			AppReference.eNotePosition htmpPosVal = _targetData.positionValue;
-			int htmpTailIndex	= listNoteData_.FindIndex(_targetData.id,
+			AppReference.eNotePosition hitPosVal = _targetData.positionValue;
+			int hitTailIndex	= listNoteData_.FindIndex(_targetData.id,
 			    delegate(StageNoteData item)
 				{
 					return item.typeValue == AppReference.eNoteType.hitTail	&&
-						   item.positionValue == htmpPosVal;
+						   item.positionValue == hitPosVal;
 				}
 			);
 			
-			if(-1 < htmpTailIndex)	// テールがあるなら
+			if(-1 < hitTailIndex)	// テールがあるなら
 			{
-				listNoteData_[htmpTailIndex].fixedTime += syncValue_;
-				float tmp_tailTerm				= determinationTerm_ * tailDetermainationRatio_;// 後タイミングの判定の長さ
-				_targetData.sustainedTime		= listNoteData_[htmpTailIndex].fixedTime + tmp_tailTerm;			// ノーツの最長の判定時間
-				_targetData.tailExcellentTimeline = listNoteData_[htmpTailIndex].fixedTime + tmp_tailTerm * table.tailExcellentRatio;
-				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ tmp_tailTerm * table.tailGreatRatio;
-				_targetData.tailGoodTimeline	= _targetData.tailGreatTimeline		+ tmp_tailTerm * table.tailGoodRatio;
+				listNoteData_[hitTailIndex].fixedTime += syncValue_;
+				float hitTailTerm				= determinationTerm_ * tailDetermainationRatio_;// 後タイミングの判定の長さ
+				_targetData.sustainedTime		= listNoteData_[hitTailIndex].fixedTime + hitTailTerm;			// ノーツの最長の判定時間
+				_targetData.tailExcellentTimeline = listNoteData_[hitTailIndex].fixedTime + hitTailTerm * table.tailExcellentRatio;
+				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ hitTailTerm * table.tailGreatRatio;
+				_targetData.tailGoodTimeline	= _targetData.tailGreatTimeline		+ hitTailTerm * table.tailGoodRatio;
 			}
 			else	// テールがなかった時
 			{
-				float hfallbackTailTerm			= _targetData.sustainedTime;
-				_targetData.sustainedTime		= _targetData.fixedTime + hfallbackTailTerm;
-				_targetData.tailExcellentTimeline = _targetData.fixedTime + hfallbackTailTerm * table.tailExcellentRatio;
-				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ hfallbackTailTerm * table.tailGreatRatio;
-				_targetData.tailGoodTimeline	= _targetData.tailGreatTimeline		+ hfallbackTailTerm * table.tailGoodRatio;
+				float hitFallbackTailTerm			= _targetData.sustainedTime;
+				_targetData.sustainedTime		= _targetData.fixedTime + hitFallbackTailTerm;
+				_targetData.tailExcellentTimeline = _targetData.fixedTime + hitFallbackTailTerm * table.tailExcellentRatio;
+				_targetData.tailGreatTimeline	= _targetData.tailExcellentTimeline	+ hitFallbackTailTerm * table.tailGreatRatio;
+				_targetData.tailGoodTimeline	= _targetData.tailGreatTimeline		+ hitFallbackTailTerm * table.tailGoodRatio;
 			}
 			break;
 
@@ -296,8 +296,8 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 		
 		// データをノート派別に詳細を算出
 		for (int indexData = 0, countData = listNoteData_.Count; indexData < countData; indexData++) {
-			StageNoteData tmpData = listNoteData_[indexData];
-			SetNoteTimeData_(ref tmpData);
+			StageNoteData noteData = listNoteData_[indexData];
+			SetNoteTimeData_(ref noteData);
 		}
 
 		reader.Close();
@@ -325,18 +325,18 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 			{
 				if(callbackEndOfNoteData != null)
 				{
-					StageNoteData tmpData = listNoteData_[targetNoteIndex_ - 1];
-					switch(tmpData.typeValue)
+					StageNoteData lastNoteData = listNoteData_[targetNoteIndex_ - 1];
+					switch(lastNoteData.typeValue)
 					{
 					case AppReference.eNoteType.holdTail:
 					case AppReference.eNoteType.hitTail:
 						// Scans backward, down to element 0, for the nearest head of the tail's kind at
 						// the same position, and reports it once.
-						AppReference.eNoteType headType = AppReference.eNoteType.holdTail == tmpData.typeValue ? AppReference.eNoteType.holdHead : AppReference.eNoteType.hitHead;
-						for(int i = targetNoteIndex_-1, length = 0; i >= length; --i)
+						AppReference.eNoteType headType = AppReference.eNoteType.holdTail == lastNoteData.typeValue ? AppReference.eNoteType.holdHead : AppReference.eNoteType.hitHead;
+						for(int i = targetNoteIndex_-1; i >= 0; --i)
 						{
 							if(listNoteData_[i].typeValue == headType &&
-							   listNoteData_[i].positionValue == tmpData.positionValue)
+							   listNoteData_[i].positionValue == lastNoteData.positionValue)
 							{
 								callbackEndOfNoteData.Invoke(listNoteData_[i].tailGoodTimeline - listNoteData_[i].fixedTime);
 								break;
@@ -347,7 +347,7 @@ public class StageNoteDataHandler : Singleton<StageNoteDataHandler> {
 					default:
 						// Reports the time from the last note's hit point to the end of its good
 						// window, plus one extra second.
-						callbackEndOfNoteData.Invoke(tmpData.tailGoodTimeline - tmpData.fixedTime + 1.0f);
+						callbackEndOfNoteData.Invoke(lastNoteData.tailGoodTimeline - lastNoteData.fixedTime + 1.0f);
 						break;
 					}
 				}
