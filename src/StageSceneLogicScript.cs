@@ -22,7 +22,7 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 
 	private StageNoteSlotHandlerScript cashedNoteSlotHandler_ = null;
 
-	private StageNoteDataHandler cashedNotePatternHandler_ = null;
+	private StageNoteDataHandler cashedNoteDataHandler_ = null;
 
 	private AudioPlayerScript cashedAudioPlayer_ = null;
 
@@ -90,17 +90,17 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 	{
 		get
 		{
-			if ( null == cashedNotePatternHandler_ )
+			if ( null == cashedNoteDataHandler_ )
 			{
-				cashedNotePatternHandler_ = StageNoteDataHandler.instance;
+				cashedNoteDataHandler_ = StageNoteDataHandler.instance;
 			}
 
-			if ( null == cashedNotePatternHandler_ )
+			if ( null == cashedNoteDataHandler_ )
 			{
 				Log.OutputError( "StageSceneLogicScript :: noteDataHandler_ : Can not found StageNoteDataHandler Instance" );
 			}
 
-			return cashedNotePatternHandler_;
+			return cashedNoteDataHandler_;
 		}
 	}
 
@@ -335,7 +335,7 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 		foreach (AppReference.eVibrateSetting temp in System.Enum.GetValues(typeof(AppReference.eVibrateSetting))) {
 			if(vibrateSetting.Equals(temp.ToString()) == true)
 			{
-				stageSceneDataHandler_.vibrateSetting = (AppReference.eVibrateSetting)temp;
+				stageSceneDataHandler_.vibrateSetting = temp;
 			}
 		}
 
@@ -358,10 +358,10 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 				bgNadia.transform.Rotate(new Vector3(-90f, 0f, 0f));
 				break;
 			case "dj_max": 
-				GameObject bgMax = Instantiate(bgEffectDJMax, new Vector3(0f, -0.15f, 0f), Quaternion.identity) as GameObject;
+				Instantiate(bgEffectDJMax, new Vector3(0f, -0.15f, 0f), Quaternion.identity);
 				break;
 			case "dj_sky": 
-				GameObject bgSky = Instantiate(bgEffectDJSky, new Vector3(0f, 9.6f), Quaternion.identity) as GameObject;
+				Instantiate(bgEffectDJSky, new Vector3(0f, 9.6f), Quaternion.identity);
 				break;
 			// An unknown DJ name leaves the method here, so the two assignments below are not
 			// reached in that case.
@@ -1544,9 +1544,9 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 			return;
 		}
 
-		// params[0] and params[1] must be boxed ints, or the unboxing casts throw.
-		AppReference.eNotePosition ePos = (AppReference.eNotePosition) ( int ) _params[0];
-		AppReference.eNoteTouchState eNoteTouchState = (AppReference.eNoteTouchState) ( int ) _params[1];
+		// params[0] and params[1] must be a boxed position and touch state, or the casts throw.
+		AppReference.eNotePosition ePos = (AppReference.eNotePosition) _params[0];
+		AppReference.eNoteTouchState eNoteTouchState = (AppReference.eNoteTouchState) _params[1];
 
 		StageNoteSlotScript targetNoteSlot = noteSlotHandler_.GetNoteSlotByNotePosition( ePos );
 		if ( null == targetNoteSlot )
@@ -1600,9 +1600,9 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 			return;
 		}
 
-		AppReference.eTriggerPosition currentTriggerID = ( AppReference.eTriggerPosition ) ( int ) _params[0];
-		AppReference.eTriggerPosition currentTriggerPreviousLinkedTriggerID = ( AppReference.eTriggerPosition ) ( int ) _params[2];
-		AppReference.eTriggerPosition currentTriggerNextLinkedTriggerID = ( AppReference.eTriggerPosition ) ( int ) _params[3];
+		AppReference.eTriggerPosition currentTriggerID = ( AppReference.eTriggerPosition ) _params[0];
+		AppReference.eTriggerPosition currentTriggerPreviousLinkedTriggerID = ( AppReference.eTriggerPosition ) _params[2];
+		AppReference.eTriggerPosition currentTriggerNextLinkedTriggerID = ( AppReference.eTriggerPosition ) _params[3];
 
 		// A touch on the previous touch's next neighbour means a clockwise step; a touch on its
 		// previous neighbour means the other way. Either direction starts the scratch sound only
