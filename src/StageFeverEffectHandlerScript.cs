@@ -11,7 +11,7 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
     private eEffectState feverTouchEffectDirectionState_             = eEffectState.stop;
     private AppReference.Delegate_void_void delegateEndOfFeverTouchEffect_;
     private float feverTouchEffectDuration_                          = 0.0f;
-    private float currentfeverTouchEffectTime_                       = 0.0f;
+    private float currentFeverTouchEffectTime_                       = 0.0f;
     public ParticleSystem feverTouchEffect;
     private Transform cashedFeverTouchEffectTransform_;
     public ParticleSystem feverMoonIdleEffect;
@@ -58,7 +58,7 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
         feverMoonIdleEffect  .Play();
 
         feverTouchEffectDuration_               = _duration;
-        currentfeverTouchEffectTime_            = 0.0f;
+        currentFeverTouchEffectTime_            = 0.0f;
         delegateEndOfFeverTouchEffect_          = _delegateEndOfFeverTouchEffect;
         feverTouchEffectDirectionState_         = eEffectState.play;
 
@@ -112,34 +112,34 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
     {
         if( null == feverTouchEffect ) return;
 
-        float temporaryAngularVelocity  = 0.0f;
-        float temporaryAcceleration     = 0.0f;
+        float maximalAngularVelocity  = 0.0f;
+        float angularAcceleration     = 0.0f;
 
         if( true == _TRightSpinFLeftSpin )
         {
-            temporaryAngularVelocity    = maximalRightAngularVelocity_;
-            temporaryAcceleration       = rightAngularAcceleration_;
+            maximalAngularVelocity    = maximalRightAngularVelocity_;
+            angularAcceleration       = rightAngularAcceleration_;
         }
         else
         {
-            temporaryAngularVelocity    = maximalLeftAngularVelocity_;
-            temporaryAcceleration       = leftAngularAcceleration_;
+            maximalAngularVelocity    = maximalLeftAngularVelocity_;
+            angularAcceleration       = leftAngularAcceleration_;
         }
 
-        currentAngularVelocity_ += temporaryAcceleration;
+        currentAngularVelocity_ += angularAcceleration;
 
         if( true == _TRightSpinFLeftSpin )
         {
-            if( temporaryAngularVelocity > currentAngularVelocity_ )
+            if( maximalAngularVelocity > currentAngularVelocity_ )
             {
-                currentAngularVelocity_ = temporaryAngularVelocity;
+                currentAngularVelocity_ = maximalAngularVelocity;
             }
         }
         else
         {
-            if( temporaryAngularVelocity < currentAngularVelocity_ )
+            if( maximalAngularVelocity < currentAngularVelocity_ )
             {
-                currentAngularVelocity_ = temporaryAngularVelocity;
+                currentAngularVelocity_ = maximalAngularVelocity;
             }
         }
     }
@@ -181,9 +181,9 @@ public class StageFeverEffectHandlerScript : SingletonMonoBehaviour<StageFeverEf
 
             feverTouchEffectTransform_    .localRotation = Quaternion.Euler( 0, 0, angularValue );
 
-            currentfeverTouchEffectTime_     += Time.deltaTime;
+            currentFeverTouchEffectTime_     += Time.deltaTime;
 
-            if( feverTouchEffectDuration_ <= currentfeverTouchEffectTime_ )
+            if( feverTouchEffectDuration_ <= currentFeverTouchEffectTime_ )
             {
                 if( null != delegateEndOfFeverTouchEffect_ ) delegateEndOfFeverTouchEffect_();
                 yield break;

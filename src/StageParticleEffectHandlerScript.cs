@@ -20,7 +20,7 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 	 */
 	public	uint	maxParticleEffectCount	= 12;
 	// Effect source variable
-	private	Dictionary<AppReference.eParticleEffectKey, ObjectPool>			DicParticleObjectPool_ = new Dictionary<AppReference.eParticleEffectKey, ObjectPool>();
+	private	Dictionary<AppReference.eParticleEffectKey, ObjectPool>			dicParticleObjectPool_ = new Dictionary<AppReference.eParticleEffectKey, ObjectPool>();
 	
 	// Active effect list
 	private	Dictionary<int, ActiveParticleSet>								dicActiveParticle_ = new Dictionary<int, ActiveParticleSet>();
@@ -221,12 +221,12 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 		// Each key gets its own pool capped at maxParticleEffectCount, 12 by default.
 		particlePool.Initialization( effectSource, maxParticleEffectCount );
 		// Add throws if two table entries share an effect key.
-		DicParticleObjectPool_.Add( _effectKey, particlePool );
+		dicParticleObjectPool_.Add( _effectKey, particlePool );
 	}
 
 	public int Play( AppReference.eParticleEffectKey _effectKey, Vector3 _position, float _duration ) {
 		ObjectPool particlePool;
-		if ( !DicParticleObjectPool_.TryGetValue( _effectKey, out particlePool ) ) {
+		if ( !dicParticleObjectPool_.TryGetValue( _effectKey, out particlePool ) ) {
 			Log.OutputError( "StageParticleEffectHandlerScript :: Play : It is an unrecognized type. // " + _effectKey );
 			// Every failure returns EXCEPTION_VALUE in place of an instance ID.
 			return AppReference.EXCEPTION_VALUE;
@@ -256,8 +256,8 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 		// _duration 0.5 plays at speed 4. A _duration of zero gives infinite speed.
 		float durationScale	= particle.duration / _duration;
 		particle.playbackSpeed = durationScale;
-		foreach ( ParticleSystem orgParticleInfo in particle.GetComponentsInChildren< ParticleSystem >() ) {
-			orgParticleInfo.playbackSpeed = durationScale;
+		foreach ( ParticleSystem childParticle in particle.GetComponentsInChildren< ParticleSystem >() ) {
+			childParticle.playbackSpeed = durationScale;
 		}
 
 		particle.Play();
@@ -279,7 +279,7 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 	/// </summary>
 	public int Play( AppReference.eParticleEffectKey _effectKey, Vector3 _position ) {
 		ObjectPool particlePool;
-		if ( !DicParticleObjectPool_.TryGetValue( _effectKey, out particlePool ) ) {
+		if ( !dicParticleObjectPool_.TryGetValue( _effectKey, out particlePool ) ) {
 			Log.OutputError( "StageParticleEffectHandlerScript :: Play : It is an unrecognized type. // " + _effectKey );
 			return AppReference.EXCEPTION_VALUE;
 		}
@@ -333,7 +333,7 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 		activeSet.particle.Clear();
 
 		ObjectPool pool;
-		if ( !DicParticleObjectPool_.TryGetValue( activeSet.effectKey, out pool ) ) {
+		if ( !dicParticleObjectPool_.TryGetValue( activeSet.effectKey, out pool ) ) {
 			Log.OutputError( "StageParticleEffectHandlerScript :: Play : It is an unrecognized type. // " + activeSet.effectKey );
 			return;
 		}
@@ -343,14 +343,14 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 	}
 
 	public void PauseAllEffect() {
-		foreach ( KeyValuePair< int, ActiveParticleSet > orgInfo in dicActiveParticle_ ) {
-			orgInfo.Value.particle.Pause();
+		foreach ( KeyValuePair< int, ActiveParticleSet > activeParticle in dicActiveParticle_ ) {
+			activeParticle.Value.particle.Pause();
 		}
 	}
 
 	public void ResumeAllEffect() {
-		foreach ( KeyValuePair< int, ActiveParticleSet > orgInfo in dicActiveParticle_ ) {
-			orgInfo.Value.particle.Play();
+		foreach ( KeyValuePair< int, ActiveParticleSet > activeParticle in dicActiveParticle_ ) {
+			activeParticle.Value.particle.Play();
 		}
 	}
 
@@ -361,21 +361,21 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 		}
 
 		for ( int i = 0, n = dicActiveParticle_.Count; i < n; ++i ) {
-			KeyValuePair< int, ActiveParticleSet > orgInfo = dicActiveParticle_.ElementAt( i );
+			KeyValuePair< int, ActiveParticleSet > activeParticle = dicActiveParticle_.ElementAt( i );
 			
-			orgInfo.Value.particle.Stop();
+			activeParticle.Value.particle.Stop();
 			// Clear removes live particles so a reused object starts empty, as in Stop.
-			orgInfo.Value.particle.Clear();
+			activeParticle.Value.particle.Clear();
 
-			listDeactiveParticleKey_.Add( orgInfo.Key );
+			listDeactiveParticleKey_.Add( activeParticle.Key );
 
 			ObjectPool pool;
-			if ( DicParticleObjectPool_.TryGetValue( orgInfo.Value.effectKey, out pool ) ) {
-				pool.ReturnObject( orgInfo.Value.particle.gameObject );
+			if ( dicParticleObjectPool_.TryGetValue( activeParticle.Value.effectKey, out pool ) ) {
+				pool.ReturnObject( activeParticle.Value.particle.gameObject );
 			}
 			else {
 				// An effect whose pool is gone is destroyed rather than returned.
-				Destroy( orgInfo.Value.particle.gameObject );
+				Destroy( activeParticle.Value.particle.gameObject );
 			}
 		}
 
@@ -430,18 +430,18 @@ public class StageParticleEffectHandlerScript : SingletonMonoBehaviour<StagePart
 		}
 
 		for ( int i = 0, n = dicActiveParticle_.Count; i < n; ++i ) {
-			KeyValuePair< int, ActiveParticleSet > orgInfo = dicActiveParticle_.ElementAt( i );
+			KeyValuePair< int, ActiveParticleSet > activeParticle = dicActiveParticle_.ElementAt( i );
 			// IsAlive is false once the system and its children have no particles left, so looping
 			// effects are never released here.
-			if ( !orgInfo.Value.particle.IsAlive() ) {
-				listDeactiveParticleKey_.Add( orgInfo.Key );
+			if ( !activeParticle.Value.particle.IsAlive() ) {
+				listDeactiveParticleKey_.Add( activeParticle.Key );
 
 				ObjectPool pool;
-				if ( DicParticleObjectPool_.TryGetValue( orgInfo.Value.effectKey, out pool ) ) {
-					pool.ReturnObject( orgInfo.Value.particle.gameObject );
+				if ( dicParticleObjectPool_.TryGetValue( activeParticle.Value.effectKey, out pool ) ) {
+					pool.ReturnObject( activeParticle.Value.particle.gameObject );
 				}
 				else {
-					Destroy( orgInfo.Value.particle.gameObject );
+					Destroy( activeParticle.Value.particle.gameObject );
 				}
 
 			}
