@@ -149,7 +149,7 @@ public class StageNoteAnimatorHandlerScript : SingletonMonoBehaviour<StageNoteAn
 		System.Array enumValues = Enum.GetValues( typeof( AppReference.eNoteAnimationKey ) );
 		for ( int i = 0, iMax = enumValues.Length; i < iMax; ++i ) {
 			string argName = enumValues.GetValue( i ).ToString();
-			AppReference.eNoteAnimationKey keyValue = ( AppReference.eNoteAnimationKey )( int )Enum.Parse( typeof( AppReference.eNoteAnimationKey ), argName );
+			AppReference.eNoteAnimationKey keyValue = ( AppReference.eNoteAnimationKey )Enum.Parse( typeof( AppReference.eNoteAnimationKey ), argName );
 			int hashValue = Animator.StringToHash( argName );
 			// Add throws on a repeated key, so this method must run only once per instance.
 			// Calling Initialize a second time would throw here.

@@ -50,10 +50,10 @@ public class StageNoteSlotHandlerScript : TouchEventHandlerScript<StageNoteSlotH
 			}
 
 			// Every slot gets its delegates, whatever position entries there are.
-			arrayNoteSlotScript[i].delegateOnPress		= ( OnEventPress );
-			arrayNoteSlotScript[i].delegateOnHoverOver	= ( OnEventHoverOver );
-			arrayNoteSlotScript[i].delegateOnHoverOut	= ( OnEventHoverOut );
-			arrayNoteSlotScript[i].delegateOnRelease	= ( OnEventRelease );
+			arrayNoteSlotScript[i].delegateOnPress		= OnEventPress;
+			arrayNoteSlotScript[i].delegateOnHoverOver	= OnEventHoverOver;
+			arrayNoteSlotScript[i].delegateOnHoverOut	= OnEventHoverOut;
+			arrayNoteSlotScript[i].delegateOnRelease	= OnEventRelease;
 		}
 
 		return true;
