@@ -332,10 +332,10 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 		string vibrateSetting = EncryptedPlayerPrefs.GetString( "5420K47H" );
 		// If the stored string matches no enum name, vibrateSetting keeps whatever value it
 		// already had.
-		foreach (AppReference.eVibrateSetting temp in System.Enum.GetValues(typeof(AppReference.eVibrateSetting))) {
-			if(vibrateSetting.Equals(temp.ToString()) == true)
+		foreach (AppReference.eVibrateSetting setting in System.Enum.GetValues(typeof(AppReference.eVibrateSetting))) {
+			if(vibrateSetting.Equals(setting.ToString()) == true)
 			{
-				stageSceneDataHandler_.vibrateSetting = temp;
+				stageSceneDataHandler_.vibrateSetting = setting;
 			}
 		}
 
@@ -744,12 +744,11 @@ public class StageSceneLogicScript : AbstractSceneLogicScript< StageSceneLogicSc
 					break;
 				}
 
-				float sustainedTime = targetNote.sustainedTime;
 				// A note still unjudged after its sustain time is closed here. Normal and slide
 				// notes become a miss. A hold becomes a miss only if it was never touched. A hit
 				// becomes a miss with fewer than 3 touches. Otherwise the note keeps the value it
 				// already had.
-				if ( ! noteDataHandler_.IsDetermined( targetNote.id ) && sustainedTime < stageSceneDataHandler_.currentAudioProgressTime  )
+				if ( ! noteDataHandler_.IsDetermined( targetNote.id ) && targetNote.sustainedTime < stageSceneDataHandler_.currentAudioProgressTime  )
 				{
 					switch ( targetNote.typeValue )
 					{
