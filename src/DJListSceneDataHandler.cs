@@ -31,7 +31,7 @@ public class DJListSceneDataHandler : Singleton<DJListSceneDataHandler>
 	public const bool	settingUseVoiceEffectDefault = true;
 	public const bool	settingUseBGEffectDefault = true;
 
-    public float settingNoteSynchro = 0.0f;
+    public float settingNoteSynchro = DJListSceneDataHandler.settingNoteSynchroDefault;
     public AppReference.eVibrateSetting settingVibrateValue;
     public int BGMInstanceID = 0;
 	/// <summary>

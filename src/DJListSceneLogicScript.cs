@@ -186,10 +186,10 @@ public class DJListSceneLogicScript : AbstractSceneLogicScript<DJListSceneLogicS
             string djIconActive = dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJIconActive, i).ToString();
             string djIconDeactive = dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJInconDeactive, i).ToString();
             string djListFrameSpriteName = dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderListFrameSpriteName, i).ToString();
-            int djPrice = (int)int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJPrice, i).ToString());
-            int djEasy = (int)int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJEasy, i).ToString());
-            int djNormal = (int)int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJNormal, i).ToString());
-            int djHard = (int)int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJHard, i).ToString());
+            int djPrice = int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJPrice, i).ToString());
+            int djEasy = int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJEasy, i).ToString());
+            int djNormal = int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJNormal, i).ToString());
+            int djHard = int.Parse(dataLoader.GetValue(dataHandler_.dataHeaderDJListFileName, dataHandler_.dataHeaderDJHard, i).ToString());
 
             // Add this.
             dataHandler_.AddDJInfo(djCategory,
@@ -617,13 +617,13 @@ public class DJListSceneLogicScript : AbstractSceneLogicScript<DJListSceneLogicS
         #region Load.
         
         // Sound Volume.
-        uiHandler_.SetSettingBGMVolume(volumeBGM, 0.0f, 1.0f, 100, "Mute", "Max");
-        uiHandler_.SetSettingSoundVolume(volumeSound, 0.0f, 1.0f, 100, "Mute", "Max");
+        uiHandler_.SetSettingBGMVolume(volumeBGM, DJListSceneDataHandler.settingBGMVolumeMin, DJListSceneDataHandler.settingBGMVolumeMax, DJListSceneDataHandler.settingBGMVolumeDisplayValueMax, DJListSceneDataHandler.settingBGMVolumeDisplayMin, DJListSceneDataHandler.settingBGMVolumeDisplayMax);
+        uiHandler_.SetSettingSoundVolume(volumeSound, DJListSceneDataHandler.settingSoundVolumeMin, DJListSceneDataHandler.settingSoundVolumeMax, DJListSceneDataHandler.settingSoundVolumeDisplayValueMax, DJListSceneDataHandler.settingSoundVolumeDisplayMin, DJListSceneDataHandler.settingSoundVolumeDisplayMax);
 
         // Synchro.
-        if (false == EncryptedPlayerPrefs.HasKey("E3JG8NVT")) EncryptedPlayerPrefs.SetFloat("E3JG8NVT", 0.0f);
+        if (false == EncryptedPlayerPrefs.HasKey("E3JG8NVT")) EncryptedPlayerPrefs.SetFloat("E3JG8NVT", DJListSceneDataHandler.settingNoteSynchroDefault);
         dataHandler_.settingNoteSynchro = EncryptedPlayerPrefs.GetFloat("E3JG8NVT");
-        uiHandler_.SetSettingNoteSynchro(dataHandler_.settingNoteSynchro, -1.0f, 1.0f);
+        uiHandler_.SetSettingNoteSynchro(dataHandler_.settingNoteSynchro, DJListSceneDataHandler.settingNoteSynchroMin, DJListSceneDataHandler.settingNoteSynchroMax);
 
         // Vibrate.
         if (false == EncryptedPlayerPrefs.HasKey("5420K47H")) EncryptedPlayerPrefs.SetString("5420K47H", AppReference.eVibrateSetting.low.ToString());
@@ -639,14 +639,14 @@ public class DJListSceneLogicScript : AbstractSceneLogicScript<DJListSceneLogicS
         uiHandler_.SetSettingVibration(dataHandler_.settingVibrateValue);
 
         // Voice effect.
-        if (false == EncryptedPlayerPrefs.HasKey("50W7WD5H")) EncryptedPlayerPrefs.SetString("50W7WD5H", true.ToString());
+        if (false == EncryptedPlayerPrefs.HasKey("50W7WD5H")) EncryptedPlayerPrefs.SetString("50W7WD5H", DJListSceneDataHandler.settingUseVoiceEffectDefault.ToString());
         // The flag is stored as the bool's ToString text, so it is compared against
         // true.ToString() rather than parsed.
         dataHandler_.settingUseVoiceEffect = EncryptedPlayerPrefs.GetString("50W7WD5H").Equals(true.ToString());
         uiHandler_.SetSettingVoiceEffect(dataHandler_.settingUseVoiceEffect);
 
         // Back ground effect.
-        if (false == EncryptedPlayerPrefs.HasKey("30Q6X46X")) EncryptedPlayerPrefs.SetString("30Q6X46X", true.ToString());
+        if (false == EncryptedPlayerPrefs.HasKey("30Q6X46X")) EncryptedPlayerPrefs.SetString("30Q6X46X", DJListSceneDataHandler.settingUseBGEffectDefault.ToString());
         dataHandler_.settingUseBGEffect = EncryptedPlayerPrefs.GetString("30Q6X46X").Equals(true.ToString());
         uiHandler_.SetSettingBGEffect(dataHandler_.settingUseBGEffect);
 
@@ -665,8 +665,8 @@ public class DJListSceneLogicScript : AbstractSceneLogicScript<DJListSceneLogicS
     private void OnEventSettingBGMVolume(float _value)
     {
         // Volume is clamped to the 0 to 1 range the slider uses.
-        if (1.0f < _value) _value = 1.0f;
-        if (0.0f > _value) _value = 0.0f;
+        if (DJListSceneDataHandler.settingBGMVolumeMax < _value) _value = DJListSceneDataHandler.settingBGMVolumeMax;
+        if (DJListSceneDataHandler.settingBGMVolumeMin > _value) _value = DJListSceneDataHandler.settingBGMVolumeMin;
 
         volumeBGM = _value;
         // The new volume is applied to the BGM that is already playing, so the change is heard at
@@ -674,30 +674,30 @@ public class DJListSceneLogicScript : AbstractSceneLogicScript<DJListSceneLogicS
         SingletonMonoBehaviour<AudioPlayerScript>.instance.SetAudioVolume(dataHandler_.BGMInstanceID, volumeBGM);
         EncryptedPlayerPrefs.SetFloat("JCX84T82", volumeBGM);
 
-        uiHandler_.SetSettingBGMVolume(volumeBGM, 0.0f, 1.0f, 100, "Mute", "Max");
+        uiHandler_.SetSettingBGMVolume(volumeBGM, DJListSceneDataHandler.settingBGMVolumeMin, DJListSceneDataHandler.settingBGMVolumeMax, DJListSceneDataHandler.settingBGMVolumeDisplayValueMax, DJListSceneDataHandler.settingBGMVolumeDisplayMin, DJListSceneDataHandler.settingBGMVolumeDisplayMax);
     }
 
     private void OnEventSettingSoundVolume(float _value)
     {
-        if (1.0f < _value) _value = 1.0f;
-        if (0.0f > _value) _value = 0.0f;
+        if (DJListSceneDataHandler.settingSoundVolumeMax < _value) _value = DJListSceneDataHandler.settingSoundVolumeMax;
+        if (DJListSceneDataHandler.settingSoundVolumeMin > _value) _value = DJListSceneDataHandler.settingSoundVolumeMin;
 
         volumeSound = _value;
         EncryptedPlayerPrefs.SetFloat("Q2QB327C", volumeSound);
 
-        uiHandler_.SetSettingSoundVolume(volumeSound, 0.0f, 1.0f, 100, "Mute", "Max");
+        uiHandler_.SetSettingSoundVolume(volumeSound, DJListSceneDataHandler.settingSoundVolumeMin, DJListSceneDataHandler.settingSoundVolumeMax, DJListSceneDataHandler.settingSoundVolumeDisplayValueMax, DJListSceneDataHandler.settingSoundVolumeDisplayMin, DJListSceneDataHandler.settingSoundVolumeDisplayMax);
     }
 
     private void OnEventSettingNoteSynchro(float _value)
     {
-        if (1.0f < _value) _value = 1.0f;
-        if (-1.0f > _value) _value = -1.0f;
+        if (DJListSceneDataHandler.settingNoteSynchroMax < _value) _value = DJListSceneDataHandler.settingNoteSynchroMax;
+        if (DJListSceneDataHandler.settingNoteSynchroMin > _value) _value = DJListSceneDataHandler.settingNoteSynchroMin;
 
         // LinearInterporate.
-        dataHandler_.settingNoteSynchro = (-1.0f * (1.0f - _value)) + (1.0f * _value);
+        dataHandler_.settingNoteSynchro = (DJListSceneDataHandler.settingNoteSynchroMin * (1.0f - _value)) + (DJListSceneDataHandler.settingNoteSynchroMax * _value);
         EncryptedPlayerPrefs.SetFloat("E3JG8NVT", dataHandler_.settingNoteSynchro);
 
-        uiHandler_.SetSettingNoteSynchro(dataHandler_.settingNoteSynchro, -1.0f, 1.0f);
+        uiHandler_.SetSettingNoteSynchro(dataHandler_.settingNoteSynchro, DJListSceneDataHandler.settingNoteSynchroMin, DJListSceneDataHandler.settingNoteSynchroMax);
     }
 
     private void OnEventSettingVibrationHigh()
