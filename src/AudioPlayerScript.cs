@@ -69,14 +69,14 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	<
 		AppReference.eAudioID	,
 		AudioElementScript
-	>		DicOriginalAudioElement_	= null;
+	>		dicOriginalAudioElement_	= null;
 	
 	// PlayOneShot用のアプリ起動中に増殖するサウンドを管理するDictionary
 	private Dictionary
 	<
 		int						,	// AudioInstanceID
 		AudioElementScript
-	>		DicCloneAudioElement_		= null;
+	>		dicCloneAudioElement_		= null;
 
 	/// <summary>
 	/// IDs waiting for destruction, handled in LateUpdate so callers and Update never see a
@@ -161,8 +161,8 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 		
 		// The dictionaries and thisTransform must exist before LoadSource_, because
 		// InstantiateAudioSource_ parents to the transform and adds to the dictionary.
-		DicOriginalAudioElement_	= new Dictionary< AppReference.eAudioID, AudioElementScript >();
-		DicCloneAudioElement_		= new Dictionary< int, AudioElementScript >();
+		dicOriginalAudioElement_	= new Dictionary< AppReference.eAudioID, AudioElementScript >();
+		dicCloneAudioElement_		= new Dictionary< int, AudioElementScript >();
 		
 		listResignReservedCloneObject_	= new List< int >();
 		
@@ -171,12 +171,12 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 		// A missing stored value is seeded with 1 on first run, and the setter then clamps
 		// whatever is read.
 		if( !EncryptedPlayerPrefs.HasKey( "JCX84T82" ) ) {
-			EncryptedPlayerPrefs.SetFloat( "JCX84T82", 1 );
+			EncryptedPlayerPrefs.SetFloat( "JCX84T82", maxVolume );
 		}
 		volumeBGM	 			= EncryptedPlayerPrefs.GetFloat( "JCX84T82" );
 		
 		if( !EncryptedPlayerPrefs.HasKey( "Q2QB327C" ) ) {
-			EncryptedPlayerPrefs.SetFloat( "Q2QB327C", 1 );
+			EncryptedPlayerPrefs.SetFloat( "Q2QB327C", maxVolume );
 		}
 		volumeEffectSound	 	= EncryptedPlayerPrefs.GetFloat( "Q2QB327C" );
 		
@@ -189,10 +189,10 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 		}
 		for( int i = 0, iLength = listResignReservedCloneObject_.Count; i < iLength; ++ i ) {
 			AudioElementScript removeTargetAudioElement	= null;
-			if( DicCloneAudioElement_.TryGetValue( listResignReservedCloneObject_[i], out removeTargetAudioElement ) ) {
+			if( dicCloneAudioElement_.TryGetValue( listResignReservedCloneObject_[i], out removeTargetAudioElement ) ) {
 				// Removed before Destroy, so IsExisting reports false from this point. A repeated
 				// ID in the list fails TryGetValue and is skipped.
-				DicCloneAudioElement_.Remove( listResignReservedCloneObject_[i] );
+				dicCloneAudioElement_.Remove( listResignReservedCloneObject_[i] );
 				if( removeTargetAudioElement.audio.isPlaying ) {
 					removeTargetAudioElement.audio.Stop();
 				}
@@ -248,12 +248,12 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 
 		// Each audioID may appear only once in arrayAudioElement, because a repeat makes Add
 		// throw.
-		DicOriginalAudioElement_.Add( _audioID, element );
+		dicOriginalAudioElement_.Add( _audioID, element );
 	}
 	
 	private AudioElementScript GetSource_( AppReference.eAudioID _audioID ) {
 		AudioElementScript val	= null;
-		DicOriginalAudioElement_.TryGetValue( _audioID, out val );
+		dicOriginalAudioElement_.TryGetValue( _audioID, out val );
 		return val;
 	}
 	
@@ -270,7 +270,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 			
 			AudioElementScript cloneElement	= clone.GetComponent<AudioElementScript>();
 			cloneElement.Initialize( _audioID, clone.GetInstanceID() );
-			DicCloneAudioElement_.Add( cloneElement.audioInstanceID, cloneElement );
+			dicCloneAudioElement_.Add( cloneElement.audioInstanceID, cloneElement );
 			return cloneElement;
 		}
 		return null;
@@ -297,7 +297,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 		AudioElementScript	element			= source.AddComponent<AudioElementScript>();
 		element.Initialize( AppReference.eAudioID.OutsideSource, source.GetInstanceID() );
 		element.cashedAudioLength	= source.audio.clip.length;
-		DicCloneAudioElement_.Add( element.audioInstanceID, element );
+		dicCloneAudioElement_.Add( element.audioInstanceID, element );
 		
 		return element.audioInstanceID;
 	}
@@ -307,7 +307,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	/// </summary>
 	public bool IsExisting( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			return true;
 		}
 		return false;
@@ -315,7 +315,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	
 	public bool IsPlaying( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			return targetElement.audio.isPlaying;
 		}
 		return false;
@@ -323,7 +323,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	
 	public float GetCurrentTime( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			return targetElement.audio.time;
 		}
 		return 0f;
@@ -331,7 +331,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	
 	public float GetTimeLength( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			return targetElement.audio.clip.length;
 		}
 		return 0f;
@@ -339,38 +339,38 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	
 	public bool LongerThanAudioTimeLength( int _targetAudioInstanceID, float _timeLength ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			// True when the clip length is at most _timeLength. Example: a 3.0 s clip with 5.0
 			// returns true.
-			return targetElement.audio.clip.length <= _timeLength ? true : false;
+			return targetElement.audio.clip.length <= _timeLength;
 		}
 		return false;
 	}
 	
 	public void PauseAudio( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			targetElement.audio.Pause();
 		}
 	}
 	
 	public void ResumeAudio( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			targetElement.audio.Play();
 		}
 	}
 	
 	public void StopAudio( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			targetElement.audio.Stop();
 		}
 	}
 	
 	public void SetAudioVolume( int _targetAudioInstanceID, float _volume ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			if( maxVolume < _volume ) {
 				_volume	= maxVolume;
 			}
@@ -383,7 +383,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	
 	public void RemoveAudio( int _targetAudioInstanceID ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			// Destruction is deferred to the next LateUpdate, so the element can still be queried
 			// until then.
 			listResignReservedCloneObject_.Add( _targetAudioInstanceID );
@@ -393,8 +393,8 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	public void RemoveAllAudio() {
 		// Only keys are collected here, so the dictionary is not changed while being enumerated.
 		// Looping music and AddAudio sources are queued as well.
-		foreach( KeyValuePair < int, AudioElementScript > _kvp in DicCloneAudioElement_ ) {
-			listResignReservedCloneObject_.Add( _kvp.Key );
+		foreach( KeyValuePair < int, AudioElementScript > cloneElement in dicCloneAudioElement_ ) {
+			listResignReservedCloneObject_.Add( cloneElement.Key );
 		}
 	}
 	
@@ -467,7 +467,7 @@ public class AudioPlayerScript : SingletonMonoBehaviour<AudioPlayerScript>
 	
 	public void PlayAudio( int _targetAudioInstanceID, bool _bLoop, float _volume ) {
 		AudioElementScript targetElement	= null;
-		if( DicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
+		if( dicCloneAudioElement_.TryGetValue( _targetAudioInstanceID, out targetElement ) ) {
 			targetElement.audio.loop		= _bLoop;
 			
 			if( maxVolume < _volume ) {
