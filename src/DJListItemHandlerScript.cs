@@ -161,7 +161,7 @@ public class DJListItemHandlerScript : MonoBehaviour {
 		
 		// Calling this again without RemoveAllItems appends a second full set of items to the
 		// grid.
-		for(uint i=0, ref_cnt=(uint)listDisplayItemTable_.Count; i<ref_cnt; i++)
+		for(uint i=0, count=(uint)listDisplayItemTable_.Count; i<count; i++)
 		{
 			/* -_-)/ 리스트 아이템 인스턴스 생성 */
 			refItem = GameObject.Instantiate(listItem, Vector3.zero, Quaternion.identity) as DJListItemScript;

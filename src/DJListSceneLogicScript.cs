@@ -31,32 +31,32 @@ public class DJListSceneLogicScript : AbstractSceneLogicScript<DJListSceneLogicS
         dataHandler_.RemoveAllDJInfo();
 
         // Get Headermap.
-        string[] hs = SingletonMonoBehaviour<DataLoaderScript>.instance.GetHeaders(dataHandler_.dataHeaderDJListFileName);
+        string[] headerDJList = SingletonMonoBehaviour<DataLoaderScript>.instance.GetHeaders(dataHandler_.dataHeaderDJListFileName);
 
         // Check Headermap.
-        if ((null != hs) && (9 <= hs.Length))
+        if ((null != headerDJList) && (9 <= headerDJList.Length))
         {
             // Set Headerkeys
-            dataHandler_.dataHeaderDJCategory = hs[0];
-            dataHandler_.dataHeaderDJID = hs[1];
-            dataHandler_.dataHeaderDJIconActive = hs[2];
-            dataHandler_.dataHeaderDJInconDeactive = hs[3];
-            dataHandler_.dataHeaderListFrameSpriteName = hs[4];
-            dataHandler_.dataHeaderDJPrice = hs[5];
-            dataHandler_.dataHeaderDJEasy = hs[6];
-            dataHandler_.dataHeaderDJNormal = hs[7];
-            dataHandler_.dataHeaderDJHard = hs[8];
+            dataHandler_.dataHeaderDJCategory = headerDJList[0];
+            dataHandler_.dataHeaderDJID = headerDJList[1];
+            dataHandler_.dataHeaderDJIconActive = headerDJList[2];
+            dataHandler_.dataHeaderDJInconDeactive = headerDJList[3];
+            dataHandler_.dataHeaderListFrameSpriteName = headerDJList[4];
+            dataHandler_.dataHeaderDJPrice = headerDJList[5];
+            dataHandler_.dataHeaderDJEasy = headerDJList[6];
+            dataHandler_.dataHeaderDJNormal = headerDJList[7];
+            dataHandler_.dataHeaderDJHard = headerDJList[8];
         }
 
         // Get Headermap.
-        string[] hshop = SingletonMonoBehaviour<DataLoaderScript>.instance.GetHeaders(dataHandler_.dataHeaderShopListFileName);
+        string[] headerShopList = SingletonMonoBehaviour<DataLoaderScript>.instance.GetHeaders(dataHandler_.dataHeaderShopListFileName);
 
         // Check Headermap.
-        if ((null != hshop) && (3 <= hshop.Length))
+        if ((null != headerShopList) && (3 <= headerShopList.Length))
         {
-            dataHandler_.dataHeaderShopGoodsID = hshop[0];
-            dataHandler_.dataHeaderShopSpriteNameNormal = hshop[1];
-            dataHandler_.dataHeaderShopSpriteNamePressed = hshop[2];
+            dataHandler_.dataHeaderShopGoodsID = headerShopList[0];
+            dataHandler_.dataHeaderShopSpriteNameNormal = headerShopList[1];
+            dataHandler_.dataHeaderShopSpriteNamePressed = headerShopList[2];
         }
 
         // Join event.

@@ -476,28 +476,28 @@ public class MusicListSceneLogicScript : AbstractSceneLogicScript< MusicListScen
 		Singleton< ResultSceneDataHandler >.instance.selectedDifficulty	= _difficulty;
 
 		// ノートデータファイルの設定
-		string	l_notedatafile	= string.Empty;
+		string	l_noteDataFile	= string.Empty;
 		// Pattern is already 0..2 here, so the note getters receive a valid pattern index.
 		switch( _difficulty )
 		{
 		case AppReference.eMusicDiffculty.easy:
-			l_notedatafile	= dataHandler_.GetNoteEasy( l_index, dataHandler_.selectedPattern);
+			l_noteDataFile	= dataHandler_.GetNoteEasy( l_index, dataHandler_.selectedPattern);
 			SingletonMonoBehaviour< AudioPlayerScript >.instance.PlayAudioOneShot( AppReference.eAudioID.eg_cash_buy_02 );
 			break;
 
 		case AppReference.eMusicDiffculty.normal:
-			l_notedatafile	= dataHandler_.GetNoteNormal( l_index, dataHandler_.selectedPattern);
+			l_noteDataFile	= dataHandler_.GetNoteNormal( l_index, dataHandler_.selectedPattern);
 			SingletonMonoBehaviour< AudioPlayerScript >.instance.PlayAudioOneShot( AppReference.eAudioID.eg_cash_buy_03 );
 			break;
 
 		case AppReference.eMusicDiffculty.hard:
-			l_notedatafile	= dataHandler_.GetNoteHard( l_index, dataHandler_.selectedPattern);
+			l_noteDataFile	= dataHandler_.GetNoteHard( l_index, dataHandler_.selectedPattern);
 			SingletonMonoBehaviour< AudioPlayerScript >.instance.PlayAudioOneShot( AppReference.eAudioID.eg_cash_buy_04 );
 			break;
 		}
 		// An empty note file for this difficulty and pattern stops the stage from loading; the
 		// play price has already been taken by the caller.
-		if( string.Empty.Equals( l_notedatafile ) )
+		if( string.Empty.Equals( l_noteDataFile ) )
 		{
 			return;
 		}
@@ -515,7 +515,7 @@ public class MusicListSceneLogicScript : AbstractSceneLogicScript< MusicListScen
 		AppReference.stringBuilder.Append( dataHandler_.musicPathHead );
 		AppReference.stringBuilder.Append( l_fileName );
 		AppReference.stringBuilder.Append( dataHandler_.musicPathSlash );
-		AppReference.stringBuilder.Append( l_notedatafile );
+		AppReference.stringBuilder.Append( l_noteDataFile );
 		Singleton< StageSceneDataHandler >.instance.noteDataFilePath	= AppReference.stringBuilder.ToString();
 
 		// 難易度選択ポップアップを閉じる

@@ -102,17 +102,17 @@ public class ShopUIListItemHandlerScript : MonoBehaviour
 
         // Rows are instantiated for the whole table on every call, so calling twice without
         // RemoveAllItems duplicates the rows.
-        for( int a = 0, b = listDisplayItemTable_.Count; a < b; ++a )
+        for( int i = 0, count = listDisplayItemTable_.Count; i < count; ++i )
         {
             ShopUIListItemScript script;
             script = Object.Instantiate( listItem, Vector3.zero, Quaternion.identity ) as ShopUIListItemScript;
-            script.name = headName_ + a;
+            script.name = headName_ + i;
             script.transform.parent = thisTransform;
             // Resets scale after reparenting so the row keeps its prefab size under the grid.
             script.transform.localScale = Vector3.one;
             // The row's click is routed back to OnEventListItem by name, so renaming that method
             // breaks selection.
-            script.Initialization( a, listDisplayItemTable_[a], this, "OnEventListItem" );
+            script.Initialization( i, listDisplayItemTable_[i], this, "OnEventListItem" );
 
             listDisplayedItem_.Add( script );
         }
