@@ -72,15 +72,14 @@ public class GameDirectionParticleSystem
         targetParticleSystem.gameObject.SetActive(true);
         // Example: durationRatio 1.5 gives a playback speed of 1.5, whatever the system's own
         // duration.
-        float durtion = durationRatio;
-        targetParticleSystem.playbackSpeed = durtion;
+        targetParticleSystem.playbackSpeed = durationRatio;
 
         // GetComponentsInChildren includes the root system, so the same speed is applied to the
         // root and to every child emitter.
         ParticleSystem[] arrayChildSystem = targetParticleSystem.GetComponentsInChildren<ParticleSystem>();
         foreach (ParticleSystem system in arrayChildSystem)
         {
-            system.playbackSpeed = durtion;
+            system.playbackSpeed = durationRatio;
         }
 
         // The position before the offset is kept so that Stop can put it back; playing again

@@ -25,7 +25,7 @@ public class NumberCounterScript : MonoBehaviour
     /// The smallest positive float stands in for no delay while keeping the strict comparison with
     /// elapsed time.
     /// </summary>
-    public float delayTime = 1e-45f;
+    public float delayTime = float.Epsilon;
 
     /// <summary>
     /// 演出を行う NUINumberScript.
@@ -144,13 +144,13 @@ public class NumberCounterScript : MonoBehaviour
     {
         if (!eState.play.Equals(handlerState_)) { return; }
 
-        float ctrlTime = Time.time - playStartedTime_;
+        float playElapsedTime = Time.time - playStartedTime_;
 
-        if (ctrlTime > delayTime)
+        if (playElapsedTime > delayTime)
         {
             // Example: value 100, entirePlayTime 2 and 0.5 s after the delay gives
             // (int)(100*0.5/2) = 25; the cast truncates toward zero.
-            int number = (int)((float)value * (ctrlTime - delayTime) / entirePlayTime);
+            int number = (int)(value * (playElapsedTime - delayTime) / entirePlayTime);
 
             // The clamp keeps the last ticks from overshooting value, counting up or down.
             if (Math.Abs(number) > Math.Abs(value))
@@ -171,7 +171,7 @@ public class NumberCounterScript : MonoBehaviour
 
         // Stop runs before the callback, so the callback may call Play again to start a fresh
         // count.
-        if (ctrlTime > (delayTime + entirePlayTime))
+        if (playElapsedTime > (delayTime + entirePlayTime))
         {
             Stop();
 
