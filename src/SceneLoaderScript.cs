@@ -73,16 +73,16 @@ public class SceneLoaderScript : SingletonMonoBehaviour < SceneLoaderScript >
 		// survives every launch.
 		if( !EncryptedPlayerPrefs.HasKey( "JCX84T82" ) )
 		{
-			EncryptedPlayerPrefs.SetFloat( "JCX84T82", 1.0f );
+			EncryptedPlayerPrefs.SetFloat( "JCX84T82", AudioPlayerScript.maxVolume );
 		}
 
 		if( !EncryptedPlayerPrefs.HasKey( "Q2QB327C" ) )
 		{
-			EncryptedPlayerPrefs.SetFloat( "Q2QB327C", 1.0f );
+			EncryptedPlayerPrefs.SetFloat( "Q2QB327C", AudioPlayerScript.maxVolume );
 		}
 		if( !EncryptedPlayerPrefs.HasKey( "E3JG8NVT" ) )
 		{
-			EncryptedPlayerPrefs.SetFloat( "E3JG8NVT", 0.0f );
+			EncryptedPlayerPrefs.SetFloat( "E3JG8NVT", DJListSceneDataHandler.settingNoteSynchroDefault );
 		}
 
 		if( !EncryptedPlayerPrefs.HasKey( "5420K47H" ) )
@@ -91,11 +91,11 @@ public class SceneLoaderScript : SingletonMonoBehaviour < SceneLoaderScript >
 		}
 		if( !EncryptedPlayerPrefs.HasKey( "50W7WD5H" ) )
 		{
-			EncryptedPlayerPrefs.SetString( "50W7WD5H", true.ToString() );
+			EncryptedPlayerPrefs.SetString( "50W7WD5H", DJListSceneDataHandler.settingUseVoiceEffectDefault.ToString() );
 		}
 		if( !EncryptedPlayerPrefs.HasKey( "30Q6X46X" ) )
 		{
-			EncryptedPlayerPrefs.SetString( "30Q6X46X", true.ToString() );
+			EncryptedPlayerPrefs.SetString( "30Q6X46X", DJListSceneDataHandler.settingUseBGEffectDefault.ToString() );
 		}
 
 		// Only missing keys get a zero, so values already saved are never reset when the game
