@@ -97,9 +97,9 @@ public class StoreLoaderScript : MonoBehaviour {
         if (dicItemsAffordability_ != null) {
             // The keys are copied first because assigning into a dictionary while iterating its
             // Keys collection throws.
-            List<string> newList = new List<string>(dicItemsAffordability_.Keys);
+            List<string> goodIDs = new List<string>(dicItemsAffordability_.Keys);
 
-            foreach (string key in newList) {
+            foreach (string key in goodIDs) {
                 dicItemsAffordability_[key] = StoreInventory.CanAfford(key);
             }
         }
