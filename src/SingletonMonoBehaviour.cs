@@ -50,8 +50,8 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBe
                 {
                     // When none exists in the scene, a new GameObject named after the type is
                     // created to hold the component.
-                    GameObject tempGameObject = new GameObject();
-                    instance_ = tempGameObject.AddComponent<T>();
+                    GameObject singleton = new GameObject();
+                    instance_ = singleton.AddComponent<T>();
                     instance_.name = typeof(T).ToString();
                 }
             }
